@@ -1,0 +1,9 @@
+/// <summary>
+/// Explicit values keep serialized settings stable if the members are reordered.
+/// </summary>
+public enum Ferr2DT_ColorType {
+    SolidColor = 0,
+    Gradient = 1,
+    DistanceGradient = 2,
+    PreserveVertColor = 3,
+}
