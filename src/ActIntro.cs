@@ -36,7 +36,7 @@ public class ActIntro : MonoBehaviour {
 
 		// Adventure tips are appended only in adventure mode, so the tip pool differs by mode.
 		tips.AddRange(defaultTips);
-		if (StateManager.Instance.GameMode == GameMode.Adventure)
+		if (StateManager.Instance.GameMode == StateManager.GameModeEnum.Adventure)
 			tips.AddRange(adventureTips);
 
 		// The level info is used without a null check, so every level name sent here needs an

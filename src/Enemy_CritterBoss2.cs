@@ -107,7 +107,7 @@ public class Enemy_CritterBoss2 : Enemy_Base
             // Achievements are awarded only when the first player did not cheat.
             if (!StateManager.Instance.GetPlayerAttributes()[0].sessionStats.cheated) 
 			{
-                if (StateManager.Instance.GameMode == StateManager.GameModeEnum.Normal) 
+                if (StateManager.Instance.GameMode == StateManager.GameModeEnum.Adventure) 
 				{
                     string v = "Adventurer";
                     AchievementManager.SetAchievement(v);

@@ -322,8 +322,8 @@ public class Global : MonoBehaviour
 			if (!isMenu) {
 				// Initialize all the player gameObjects
 				PlayerAttributes[] playerAttrs = StateManager.Instance.GetPlayerAttributes();
-				if (StateManager.Instance.GameMode == StateManager.GameModeEnum.Campaign) {
-					// If we are in campaign mode, reset inactive players lives
+				if (StateManager.Instance.GameMode == StateManager.GameModeEnum.Adventure) {
+					// If we are in adventure mode, reset inactive players lives
 					for (int playerNum = 1; playerNum <= playerAttrs.Length; playerNum++) {
 						PlayerAttributes attrs = playerAttrs [playerNum - 1];
 						if (attrs.lives < 0) {

@@ -10,8 +10,8 @@ public class RocketScientist : MonoBehaviour
 
 	void RocketDestroyed(string rocketID)
 	{
-		// Only story mode counts rockets toward progress.
-		if (StateManager.Instance.GameMode != GameMode.STORY)
+		// Only adventure mode counts rockets toward progress.
+		if (StateManager.Instance.GameMode != StateManager.GameModeEnum.Adventure)
 		{
 			return;
 		}

@@ -1,0 +1,186 @@
+// The scenes between levels (stand-ins for their Unity scene files): stats tally, act intro, vendor, game over,
+// final stats, credits, the intro cut scene and the ending.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using static Scenes;
+
+public static class Interludes
+{
+	static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>
+	{
+		{ "Stats", Stats }, { "FinalStats", FinalStats }, { "ActIntro", ActIntro }, { "Vendor", Vendor },
+		{ "GameOver", GameOver }, { "Credits", Credits }, { "Intro", Intro }, { "Ending", Ending },
+	};
+
+	// The shop's stock, left to right, as VendorItemInfoManager knows it.
+	internal static readonly string[] Stock = { "MachineGun", "LaserGun", "Flamethrower", "SpreadGun", "RateOfFire", "Cooldown",
+		"FlamethrowerRange", "MachineGunBurst", "WaveSpread", "PiercingLaser", "Shield", "Shield3", "Whiskey", "Whiskey2", "WeaponShield", "1UP" };
+
+	internal static bool TryBuild(string name)
+	{
+		if (!builders.TryGetValue(name, out Action build)) return false;
+		build();
+		return true;
+	}
+
+	static Transform Canvas(string name = "Canvas", Transform parent = null, float x = 0f, float y = 0f)
+	{
+		GameObject c = Go(name, parent, x, y);
+		c.AddComponent<Canvas>();
+		return c.transform;
+	}
+
+	static AudioSource Audio(string name, Transform parent, string clip, bool loop = false)
+	{
+		AudioSource a = Go(name, parent).AddComponent<AudioSource>();
+		a.clip = new AudioClip { name = clip };
+		a.loop = loop;
+		return a;
+	}
+
+	// The tally's texts: par time and score, then time, score and accuracy for each of two players.
+	static T Tally<T>(string title) where T : StatsDisplayBase
+	{
+		Basics(true);
+		Transform c = Canvas();
+		Label("TitleText", c, title);
+		T s = Go(typeof(T).Name, c).AddComponent<T>();
+		s.drumRoll = Audio("DrumRoll", s.transform, "drum-roll", true);
+		s.parTimeText = Label("ParTimeText", c);
+		s.parScoreText = Label("ParScoreText", c);
+		s.timeTexts = new Text[2];
+		s.scoreTexts = new Text[2];
+		s.accuracyTexts = new Text[2];
+		for (int i = 0; i < 2; i++)
+		{
+			string p = "P" + (i + 1);
+			s.timeTexts[i] = Label(p + "TimeText", c);
+			s.scoreTexts[i] = Label(p + "ScoreText", c);
+			s.accuracyTexts[i] = Label(p + "AccuracyText", c);
+		}
+		return s;
+	}
+
+	static void Stats()
+	{
+		StatsDisplay s = Tally<StatsDisplay>("STATS");
+		s.levelClearedText = Label("LevelClearedText", s.transform.parent);
+	}
+
+	static void FinalStats() { Tally<FinalStatsDisplay>("FINAL STATS"); }
+
+	static void ActIntro()
+	{
+		Basics(true);
+		Transform c = Canvas();
+		ActIntro a = Go("ActIntro", c).AddComponent<ActIntro>();
+		a.actText = Label("ActText", c);
+		a.actImage = Go("ActImage", c).AddComponent<Image>();
+		a.actDescription = Label("ActDescription", c);
+		a.tipText = Label("TipText", c);
+		a.musicSource = Go("Music").AddComponent<AudioSource>();
+		// The fallen player walking across the card.
+		GameObject walker = Go("FallenPlayer", null, -4f, -2f);
+		walker.tag = "Player";
+		walker.AddComponent<SpriteRenderer>();
+		walker.AddComponent<Animator>();
+	}
+
+	// The shop: the player walks past the stock; standing at an item shows that player's dialog; the board shows the
+	// upgrades bought; the exit on the right leads to the next level.
+	static void Vendor()
+	{
+		Global g = Basics(false);
+		Vendor v = Go("Vendor").AddComponent<Vendor>();
+		g.vendor = v;
+		v.positiveClip = new AudioClip { name = "positive" };
+		v.negativeClip = new AudioClip { name = "negative" };
+		v.infoDialogs = new VendorItemInfoDialog[2];
+		for (int i = 0; i < 2; i++)
+		{
+			Transform d = Canvas("InfoDialog" + (i + 1));
+			VendorItemInfoDialog dialog = d.gameObject.AddComponent<VendorItemInfoDialog>();
+			dialog.itemName = Label("ItemName", d);
+			dialog.description = Label("Description", d);
+			dialog.price = Label("Price", d);
+			d.gameObject.SetActive(false);
+			v.infoDialogs[i] = dialog;
+		}
+		GameObject board = Trigger("UpgradesBoard", 4f, 2f, 4f);
+		UpgradesDisplay u = board.AddComponent<UpgradesDisplay>();
+		Transform bc = Canvas("UpgradesCanvas", board.transform, 0f, 4f);
+		UpgradesDisplayCanvas canvas = bc.gameObject.AddComponent<UpgradesDisplayCanvas>();
+		canvas.cooldownText = Label("CooldownText", bc);
+		canvas.rateOfFireText = Label("RateOfFireText", bc);
+		canvas.flamethrowerRangeText = Label("FlamethrowerRangeText", bc);
+		canvas.machineGunBurstModeText = Label("MachineGunBurstModeText", bc);
+		canvas.laserGunUpgradeText = Label("LaserGunUpgradeText", bc);
+		canvas.spreadGunUpgradeText = Label("SpreadGunUpgradeText", bc);
+		bc.gameObject.SetActive(false);
+		u.displayCanvas = canvas;
+		for (int i = 0; i < Stock.Length; i++)
+		{
+			GameObject item = Trigger("Item-" + Stock[i], 8f + 3f * i, 2f, 2f);
+			item.AddComponent<SpriteRenderer>();
+			item.AddComponent<VendorItem>().itemKey = Stock[i];
+		}
+		v.fadeToLevel = Trigger("Exit", 8f + 3f * Stock.Length + 2f, 4f, 4f).AddComponent<FadeToLevel>();
+	}
+
+	static GameObject Trigger(string name, float x, float width, float height)
+	{
+		GameObject go = Go(name, null, x, height / 2f);
+		BoxCollider2D box = go.AddComponent<BoxCollider2D>();
+		box.size = new Vector2(width, height);
+		box.isTrigger = true;
+		return go;
+	}
+
+	static void GameOver()
+	{
+		Basics(true);
+		Label("GameOverText", Canvas(), "GAME OVER");
+		Go("GameOver").AddComponent<GameOver>();
+	}
+
+	// The credits roll; its cannons fire decoration shots (taken from the pool) while it runs.
+	static void Credits()
+	{
+		Basics(true);
+		Label("CreditsText", Canvas(), "CREDITS");
+		Go("Credits").AddComponent<Credits>().nextScene = "MainMenu";
+		GameObject shot = Go("CreditsShot");
+		shot.AddComponent<SpriteRenderer>();
+		shot.AddComponent<Rigidbody2D>().gravityScale = 0f;
+		Projectile p = shot.AddComponent<Projectile>();
+		p.lifetime = 2f;
+		p.modifiers = new Projectile.Modifiers();
+		Engine.MakePrefab(shot);
+		GameObject pool = Go("ObjectPool");
+		pool.AddComponent<ObjectPool>().objectPrefabs = new[] { shot };
+		GameObject cannons = Go("CreditsCannons", null, 0f, -4f);
+		cannons.AddComponent<SpriteRenderer>();
+		for (int i = 0; i < 2; i++)
+		{
+			Cannon cannon = Go("Cannon" + (i + 1), cannons.transform, i == 0 ? -6f : 6f).AddComponent<Cannon>();
+			cannon.projectile = shot;
+			cannon.angleOffset = 90f;
+			cannon.playAudio = false;
+		}
+		cannons.AddComponent<CreditsCannons>();
+	}
+
+	static void Intro()
+	{
+		Basics(true);
+		IntroCutScene cut = Go("IntroCutScene").AddComponent<IntroCutScene>();
+		cut.badassSprite = Go("BadassCloseup", cut.transform).AddComponent<SpriteRenderer>();
+		cut.subtitleText = Label("SubtitleText", Canvas());
+	}
+
+	// No script in src drives the Ending, and none says where it leads: only the Global that Global.Start expects
+	// there (it names "Ending" among its menu-like scenes).
+	static void Ending() { Basics(true); }
+}

@@ -1,0 +1,3 @@
+// Five menu files import this namespace; nothing is taken from it.
+namespace TordeVo {
+}

@@ -1,0 +1,16 @@
+// Stand-in for UnityEngine's RaycastHit2D (the result of a 2-D ray or line cast); the real engine is not available here.
+namespace UnityEngine
+{
+	public struct RaycastHit2D
+	{
+		public Collider2D collider { get; internal set; }
+		public Vector2 point { get; internal set; }
+		public Vector2 normal { get; internal set; }
+		public float distance { get; internal set; }
+		public float fraction { get; internal set; }
+		public Transform transform { get { return collider != null ? collider.transform : null; } }
+		public Rigidbody2D rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
+
+		public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
+	}
+}

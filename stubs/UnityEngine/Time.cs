@@ -1,0 +1,35 @@
+// Stand-in for UnityEngine.Time: scaled and unscaled clocks advanced by the frame loop.
+namespace UnityEngine
+{
+	public class Time
+	{
+		static float scaledTime, unscaledTime, frameDelta, levelLoadTime;
+		internal static bool inFixedStep;
+		public static float timeScale = 1f;
+		public static float fixedDeltaTime = 0.02f;
+		public static float maximumDeltaTime { get { return 1f / 3f; } }
+		public static int frameCount { get; private set; }
+		public static float time { get { return scaledTime; } }
+		public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : frameDelta * timeScale; } }
+		public static float unscaledDeltaTime { get { return frameDelta; } }
+		public static float realtimeSinceStartup { get { return unscaledTime; } }
+		public static float timeSinceLevelLoad { get { return scaledTime - levelLoadTime; } }
+
+		internal static void BeginFrame(float dt)
+		{
+			frameCount++;
+			frameDelta = dt;
+			unscaledTime += dt;
+			scaledTime += dt * timeScale;
+		}
+		internal static void LevelLoaded() { levelLoadTime = scaledTime; }
+		internal static void Reset()
+		{
+			scaledTime = unscaledTime = frameDelta = levelLoadTime = 0f;
+			frameCount = 0;
+			timeScale = 1f;
+			fixedDeltaTime = 0.02f;
+			inFixedStep = false;
+		}
+	}
+}

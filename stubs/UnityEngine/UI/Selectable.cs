@@ -1,0 +1,20 @@
+// Stand-in for UnityEngine.UI's Selectable (interactable, and blocked by a parent CanvasGroup that is not); the real engine is not available here.
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+	public class Selectable : UIBehaviour
+	{
+		public bool interactable { get; set; } = true;
+		public virtual bool IsInteractable()
+		{
+			if (!interactable) return false;
+			for (Transform t = transform; t != null; t = t.parent)
+			{
+				CanvasGroup g = t.GetComponent<CanvasGroup>();
+				if (g != null && !g.interactable) return false;
+			}
+			return true;
+		}
+	}
+}
