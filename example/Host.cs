@@ -73,8 +73,10 @@ public static class Host
 		return b;
 	}
 
+	// The pointer acts during a frame, after the scene's scripts have started.
 	public static void Click(string name)
 	{
+		Engine.Step();
 		Button b = FindButton(name);
 		if (b == null) return;
 		if (!b.interactable) Console.WriteLine("? button " + name + " is not interactable");
@@ -84,6 +86,7 @@ public static class Host
 
 	public static void Hover(string name)
 	{
+		Engine.Step();
 		Button b = FindButton(name);
 		if (b == null) return;
 		foreach (Action a in b.onPointerEnter.ToList()) a();
@@ -95,7 +98,7 @@ public static class Host
 		foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject))
 			Console.WriteLine("  " + Path(go) + " " + go.transform.position);
 		foreach (Text t in UnityEngine.Object.FindObjectsOfType<Text>())
-			Console.WriteLine("  text " + t.name + ": " + t.text);
+			Console.WriteLine("  text " + Path(t.gameObject) + ": " + t.text);
 	}
 
 	static string Path(GameObject go) { return go.transform.parent == null ? go.name : Path(go.transform.parent.gameObject) + "/" + go.name; }

@@ -1,7 +1,14 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
+// The menu jobs (J01–J12), driven as a player would through the example host's menu scenes.
 public class MenuTests : GameTest
 {
+	static string TextOf(string name) { return GameObject.Find(name).GetComponent<Text>().text; }
+	static Button ButtonOf(string name) { return Object.FindObjectsOfType<Button>().First(b => b.name == name); }
+
 	[Fact]
 	public void SplashGoesToMainMenuAfterFiveSeconds()
 	{
@@ -10,5 +17,149 @@ public class MenuTests : GameTest
 		Assert.Equal("Splash", Scene);
 		Do("wait 4");
 		Assert.Equal("MainMenu", Scene);
+	}
+
+	[Fact]
+	public void MenusSwitchBetweenMouseAndGamepadAndGoBackOnEscape()
+	{
+		Start("MainMenu");
+		Do("click NewGame1", "wait 0.5", "pad 1 attach", "pad 1 DPadDown down", "wait 0.1");
+		Assert.Equal(InputType.Joystick, State.MenuInputType);
+		Do("mouse 300 200");
+		Assert.Equal(InputType.KeyboardMouse, State.MenuInputType);
+		Do("tap Escape", "wait 0.5");
+		Assert.Equal("MainMenu", Scene);
+	}
+
+	[Fact]
+	public void NewGameForTwoGoesToDifficultyInAdventureWithTwoSlots()
+	{
+		Start("MainMenu");
+		Do("click NewGame2", "wait 0.5");
+		Assert.Equal("MainMenu-Difficulty", Scene);
+		Assert.Equal(StateManager.GameModeEnum.Adventure, State.GameMode);
+		Assert.False(State.IsSinglePlayer);
+		Do("click Back", "wait 0.5", "click NewGame1", "wait 0.5");
+		Assert.Equal("MainMenu-GameMode", Scene);
+		Assert.Single(State.GetPlayerAttributes());
+	}
+
+	[Fact]
+	public void GameModeHoverDescribesAndChallengeSetsHardcoreArmy()
+	{
+		Start("MainMenu");
+		Do("click NewGame1", "wait 0.5", "hover Competition");
+		Assert.Contains("no continues", TextOf("GameModeDescText"));
+		Do("click Challenge", "wait 0.5");
+		Assert.Equal("MainMenu-SinglePlayer-InputScheme", Scene);
+		Assert.Equal(StateManager.Difficulty.HardcoreBadass, State.DifficultyLevel);
+		Assert.Equal(Badass.Army, State.GetPlayerAttributes(1).badass);
+	}
+
+	[Fact]
+	public void TwoPlayerGameModeDisablesCompetitionAndChallenge()
+	{
+		Start("MainMenu");
+		Do("click NewGame2", "wait 0.5", "click Back", "wait 0.5");
+		Do("load MainMenu-GameMode", "wait 0.2", "click Challenge");
+		Assert.Equal("MainMenu-GameMode", Scene);
+		Assert.False(ButtonOf("Competition").interactable);
+	}
+
+	[Fact]
+	public void SinglePlayerNewGameReachesTheFirstLevelThroughEveryMenu()
+	{
+		Start("MainMenu");
+		Do("click NewGame1", "wait 0.5", "click Adventure", "wait 0.5", "hover Hard");
+		Assert.Contains("1 life", TextOf("DifficultyModeDescText"));
+		Do("click Hard", "wait 0.5", "click Brother", "wait 0.5", "click KeyboardMouse", "wait 0.5");
+		Assert.Equal("MainMenu-LevelSelect", Scene);
+		PlayerAttributes p = State.GetPlayerAttributes(1);
+		Assert.Equal(0, p.lives);
+		Assert.Equal(Color.red, p.color);
+		Assert.Equal(InputType.KeyboardMouse, p.input.inputType);
+		Do("click DefaultButton", "wait 0.5");
+		Assert.Equal("MainMenu-LevelSelect", Scene);
+		Assert.Equal("CITY", ButtonOf("CityButton").GetComponentInChildren<Text>().text);
+		Do("click CityButton", "wait 0.5");
+		Assert.Equal("City", State.FirstLevelName);
+		Assert.Contains("scene: City", Log.ToString());
+	}
+
+	[Fact]
+	public void CompetitionStartsWithTheIntro()
+	{
+		Start("MainMenu");
+		Do("click NewGame1", "wait 0.5", "click Competition", "wait 0.5", "click Normal", "wait 0.5", "click Army", "wait 0.5");
+		Do("pad 1 attach", "click Gamepad", "wait 0.5");
+		Assert.Equal("Intro", State.FirstLevelName);
+		Assert.Contains("scene: Intro", Log.ToString());
+		Assert.Equal(InputType.Joystick, State.GetPlayerAttributes(1).input.inputType);
+	}
+
+	[Fact]
+	public void TwoGamepadsJoinPickDistinctCharactersAndStart()
+	{
+		Start("MainMenu");
+		Do("click NewGame2", "wait 0.5", "click Normal", "wait 0.5", "pad 1 attach", "pad 2 attach");
+		Do("pad 1 Action1 down", "pad 1 Action1 up", "pad 2 Action1 down", "pad 2 Action1 up");
+		Do("pad 2 DPadLeft down", "pad 2 DPadLeft up");
+		Assert.Equal(Badass.Army, State.GetPlayerAttributes(2).badass);
+		Do("pad 1 Command down", "pad 1 Command up", "wait 0.5");
+		Assert.Equal("MainMenu-Multiplayer-InputAssignment", Scene);
+		Assert.False(GameObject.Find("PressStartText"));
+		Do("pad 2 DPadRight down", "pad 2 DPadRight up", "pad 1 Command down", "pad 1 Command up", "wait 0.5");
+		Assert.Equal("MainMenu-LevelSelect", Scene);
+		Assert.Equal("Gamepad 2", State.GetPlayerAttributes(2).input.inputDevice.Name);
+	}
+
+	[Fact]
+	public void ChallengeRowsShowParAndTheSavedBestTime()
+	{
+		Start("MainMenu");
+		SaveGameManager.Load();
+		SaveGame.data.challengeParTimes["Challenge02"] = 12;
+		SaveGameManager.Save();
+		Do("click NewGame1", "wait 0.5", "click Challenge", "wait 0.5", "click KeyboardMouse", "wait 0.5");
+		Text[] best = Object.FindObjectsOfType<Text>().Where(t => t.name == "YourTimeText").ToArray();
+		Assert.Equal(new[] { "---", "12", "---", "---" }, best.Select(t => t.text));
+		Do("click Challenge", "wait 0.5");
+		Assert.Contains("scene: Challenge01", Log.ToString());
+	}
+
+	[Fact]
+	public void DeathMatchLevelSelectSetsTheFirstLevel()
+	{
+		Start("MainMenu-LevelSelect-DeathMatch");
+		Do("click Cave-DeathMatchButton", "wait 0.5");
+		Assert.Equal("Cave-DeathMatch", State.FirstLevelName);
+		Assert.Contains("scene: Cave-DeathMatch", Log.ToString());
+	}
+
+	[Fact]
+	public void LifetimeStatsShowSteamStatsAndReset()
+	{
+		Start("MainMenu");
+		Steamworks.SteamUserStats.SetStat("ShotsFired", 40);
+		Steamworks.SteamUserStats.SetStat("EnemiesHit", 37);
+		Steamworks.SteamUserStats.SetStat("Deaths", 5);
+		Do("click Stats", "wait 0.5");
+		Assert.Equal("92%(37/40)", TextOf("AccuracyText"));
+		Assert.Equal("5", TextOf("DeathsText"));
+		Do("click Reset");
+		Assert.Equal("N/A", TextOf("AccuracyText"));
+	}
+
+	[Fact]
+	public void SlotsFollowTheModeAndLivesTheDifficulty()
+	{
+		Start("MainMenu");
+		State.SetGameMode(StateManager.GameModeEnum.Deathmatch);
+		State.ResetPlayerAttributes();
+		Assert.Equal(3, State.GetPlayerAttributes().Length);
+		State.SetDifficulty(StateManager.Difficulty.Easy);
+		Assert.Equal(3, State.InitializePlayerAttributes(1).lives);
+		State.SetDifficulty(StateManager.Difficulty.HardcoreBadass);
+		Assert.Equal(0, State.InitializePlayerAttributes(1).lives);
 	}
 }
