@@ -108,7 +108,7 @@ public static class Host
 		GameObject go = GameObject.Find(name);
 		if (go == null) { Console.WriteLine("? no active object " + name); return; }
 		Console.WriteLine(go.name + " " + go.transform.position + " tag " + go.tag + " layer " + go.layer);
-		foreach (Component c in go.GetComponents<Component>())
+		foreach (Component c in go.GetComponents<Component>().Where(c => !(c is Transform)))
 			Console.WriteLine("  " + c.GetType().Name + Describe(c));
 	}
 
@@ -117,7 +117,7 @@ public static class Host
 		StateManager s = StateManager.Instance;
 		Console.WriteLine("mode " + s.GameMode + ", difficulty " + s.DifficultyLevel + ", single player " + s.IsSinglePlayer
 			+ ", first " + s.FirstLevelName + ", last " + s.LastLevelName + ", next " + s.NextLevelName);
-		PlayerAttributes[] players = s.GetPlayerAttributes();
+		PlayerAttributes[] players = s.GetPlayerAttributes() ?? new PlayerAttributes[0];
 		for (int i = 0; i < players.Length; i++)
 			if (players[i] != null) Console.WriteLine("player " + (i + 1) + Describe(players[i]));
 		Console.WriteLine("save" + Describe(SaveGame.data));
@@ -129,6 +129,10 @@ public static class Host
 		var parts = new List<string>();
 		foreach (FieldInfo f in o.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
 			parts.Add(f.Name + "=" + Value(f.GetValue(o), 0));
+		// The stand-ins keep their state in properties: show those of the stand-in's own classes.
+		for (Type t = o.GetType(); t.Assembly == typeof(Engine).Assembly && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
+			foreach (PropertyInfo p in t.GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+				if (p.CanRead && p.GetIndexParameters().Length == 0) parts.Add(p.Name + "=" + Value(p.GetValue(o), 0));
 		return parts.Count == 0 ? "" : " " + string.Join(", ", parts);
 	}
 

@@ -15,7 +15,7 @@ public static class Interludes
 	};
 
 	// The shop's stock, left to right, as VendorItemInfoManager knows it.
-	internal static readonly string[] Stock = { "MachineGun", "LaserGun", "Flamethrower", "SpreadGun", "RateOfFire", "Cooldown",
+	static readonly string[] Stock = { "MachineGun", "LaserGun", "Flamethrower", "SpreadGun", "RateOfFire", "Cooldown",
 		"FlamethrowerRange", "MachineGunBurst", "WaveSpread", "PiercingLaser", "Shield", "Shield3", "Whiskey", "Whiskey2", "WeaponShield", "1UP" };
 
 	internal static bool TryBuild(string name)
@@ -32,14 +32,6 @@ public static class Interludes
 		return c.transform;
 	}
 
-	static AudioSource Audio(string name, Transform parent, string clip, bool loop = false)
-	{
-		AudioSource a = Go(name, parent).AddComponent<AudioSource>();
-		a.clip = new AudioClip { name = clip };
-		a.loop = loop;
-		return a;
-	}
-
 	// The tally's texts: par time and score, then time, score and accuracy for each of two players.
 	static T Tally<T>(string title) where T : StatsDisplayBase
 	{
@@ -47,7 +39,9 @@ public static class Interludes
 		Transform c = Canvas();
 		Label("TitleText", c, title);
 		T s = Go(typeof(T).Name, c).AddComponent<T>();
-		s.drumRoll = Audio("DrumRoll", s.transform, "drum-roll", true);
+		s.drumRoll = s.gameObject.AddComponent<AudioSource>();
+		s.drumRoll.clip = new AudioClip { name = "drum-roll" };
+		s.drumRoll.loop = true;
 		s.parTimeText = Label("ParTimeText", c);
 		s.parScoreText = Label("ParScoreText", c);
 		s.timeTexts = new Text[2];
@@ -88,53 +82,113 @@ public static class Interludes
 		walker.AddComponent<Animator>();
 	}
 
-	// The shop: the player walks past the stock; standing at an item shows that player's dialog; the board shows the
-	// upgrades bought; the exit on the right leads to the next level.
+	// The shop: the player walks past the upgrades board and the stock; standing at an item shows that player's dialog
+	// above it; the exit on the right leads to the next level.
 	static void Vendor()
 	{
 		Global g = Basics(false);
-		Vendor v = Go("Vendor").AddComponent<Vendor>();
-		g.vendor = v;
+		g.cursor = new Texture2D(32, 32) { name = "cursor" };
+		Camera.main.orthographicSize = 12f;
+		Camera.main.gameObject.AddComponent<CameraFollow>();
+		GameObject ground = Go("Ground", null, 30f, -3.5f);
+		ground.layer = LayerMask.NameToLayer("Ground");
+		ground.AddComponent<BoxCollider2D>().size = new Vector2(120f, 4f);
+		Go("Respawn").tag = "Respawn";
+		g.playerArchetypeGameObject = Player(Pool());
+		Vendor v = g.vendor = Go("Vendor").AddComponent<Vendor>();
 		v.positiveClip = new AudioClip { name = "positive" };
 		v.negativeClip = new AudioClip { name = "negative" };
 		v.infoDialogs = new VendorItemInfoDialog[2];
 		for (int i = 0; i < 2; i++)
 		{
 			Transform d = Canvas("InfoDialog" + (i + 1));
-			VendorItemInfoDialog dialog = d.gameObject.AddComponent<VendorItemInfoDialog>();
+			VendorItemInfoDialog dialog = v.infoDialogs[i] = d.gameObject.AddComponent<VendorItemInfoDialog>();
 			dialog.itemName = Label("ItemName", d);
 			dialog.description = Label("Description", d);
 			dialog.price = Label("Price", d);
 			d.gameObject.SetActive(false);
-			v.infoDialogs[i] = dialog;
 		}
 		GameObject board = Trigger("UpgradesBoard", 4f, 2f, 4f);
-		UpgradesDisplay u = board.AddComponent<UpgradesDisplay>();
 		Transform bc = Canvas("UpgradesCanvas", board.transform, 0f, 4f);
-		UpgradesDisplayCanvas canvas = bc.gameObject.AddComponent<UpgradesDisplayCanvas>();
-		canvas.cooldownText = Label("CooldownText", bc);
-		canvas.rateOfFireText = Label("RateOfFireText", bc);
-		canvas.flamethrowerRangeText = Label("FlamethrowerRangeText", bc);
-		canvas.machineGunBurstModeText = Label("MachineGunBurstModeText", bc);
-		canvas.laserGunUpgradeText = Label("LaserGunUpgradeText", bc);
-		canvas.spreadGunUpgradeText = Label("SpreadGunUpgradeText", bc);
+		UpgradesDisplayCanvas c = board.AddComponent<UpgradesDisplay>().displayCanvas = bc.gameObject.AddComponent<UpgradesDisplayCanvas>();
+		c.cooldownText = Label("CooldownText", bc);
+		c.rateOfFireText = Label("RateOfFireText", bc);
+		c.flamethrowerRangeText = Label("FlamethrowerRangeText", bc);
+		c.machineGunBurstModeText = Label("MachineGunBurstModeText", bc);
+		c.laserGunUpgradeText = Label("LaserGunUpgradeText", bc);
+		c.spreadGunUpgradeText = Label("SpreadGunUpgradeText", bc);
 		bc.gameObject.SetActive(false);
-		u.displayCanvas = canvas;
 		for (int i = 0; i < Stock.Length; i++)
 		{
-			GameObject item = Trigger("Item-" + Stock[i], 8f + 3f * i, 2f, 2f);
+			GameObject item = Trigger("Item-" + Stock[i], 9f + 3f * i, 1.5f, 2f);
 			item.AddComponent<SpriteRenderer>();
 			item.AddComponent<VendorItem>().itemKey = Stock[i];
 		}
-		v.fadeToLevel = Trigger("Exit", 8f + 3f * Stock.Length + 2f, 4f, 4f).AddComponent<FadeToLevel>();
+		v.fadeToLevel = Trigger("Exit", 9f + 3f * Stock.Length + 2f, 2f, 6f).AddComponent<FadeToLevel>();
 	}
 
+	// A trigger standing on the ground (its top at y = -1.5).
 	static GameObject Trigger(string name, float x, float width, float height)
 	{
-		GameObject go = Go(name, null, x, height / 2f);
+		GameObject go = Go(name, null, x, -1.5f + height / 2f);
 		BoxCollider2D box = go.AddComponent<BoxCollider2D>();
 		box.size = new Vector2(width, height);
 		box.isTrigger = true;
+		return go;
+	}
+
+	// The pool with the prefabs Global.Start makes sure of; the player's three shots fly, the others are blanks here.
+	static GameObject[] Pool()
+	{
+		ObjectPool pool = Go("ObjectPool").AddComponent<ObjectPool>();
+		pool.objectPrefabs = Array.ConvertAll(new[] { "Shot", "FlamethrowerShot", "LaserShot", "EnemyShot", "SmallBlood", "RocketWarning",
+			"CoinSilver", "CoinGold", "CrateHit" }, n => Go(n));
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject shot = pool.objectPrefabs[i];
+			shot.tag = "PlayerProjectile";
+			shot.AddComponent<SpriteRenderer>();
+			shot.AddComponent<ParticleSystem>();
+			shot.AddComponent<Rigidbody2D>().gravityScale = 0f;
+			shot.AddComponent<BoxCollider2D>().isTrigger = true;
+			shot.AddComponent<PlayerProjectile>().modifiers = new Projectile.Modifiers();
+		}
+		Array.ForEach(pool.objectPrefabs, Engine.MakePrefab);
+		return pool.objectPrefabs;
+	}
+
+	// The player archetype, as Global.Start and Player need it: body, shield, foot puff, head and arm with its shots.
+	// (Levels.cs keeps its builder private.)
+	static GameObject Player(GameObject[] shots)
+	{
+		GameObject go = Go("Player");
+		go.tag = "Player";
+		go.layer = LayerMask.NameToLayer("Player");
+		go.AddComponent<SpriteRenderer>().sprite = new Sprite { name = "player", size = new Vector2(2f, 3f) };
+		go.AddComponent<Rigidbody2D>().isKinematic = true;
+		go.AddComponent<BoxCollider2D>().size = new Vector2(1.5f, 3f);
+		go.AddComponent<CharacterController2D>().platformMask = 1 << LayerMask.NameToLayer("Ground");
+		go.AddComponent<Animator>();
+		go.AddComponent<PlayerFoley>().footStepClips = new[] { new AudioClip { name = "footstep" } };
+		Player p = go.AddComponent<Player>();
+		GameObject shield = Go("PlayerShield", go.transform);
+		shield.AddComponent<SpriteRenderer>();
+		shield.AddComponent<Shield>();
+		shield.SetActive(false);
+		Go("FootPuff", go.transform, 0f, -1.5f).AddComponent<ParticleSystem>();
+		p.head = Go("Head", go.transform, 0f, 1.2f);
+		p.head.AddComponent<SpriteRenderer>();
+		GameObject arm = Go("Arm", go.transform, 0f, 0.5f);
+		arm.AddComponent<SpriteRenderer>();
+		GameObject barrel = Go("Barrel", arm.transform, 1.2f, 0f);
+		barrel.AddComponent<ParticleSystem>();
+		barrel.AddComponent<AudioSource>();
+		barrel.AddComponent<SpriteRenderer>().enabled = false;
+		PlayerArm a = arm.AddComponent<PlayerArm>();
+		(a.projectile, a.flamethrowerProjectile, a.laserProjectile) = (shots[0], shots[1], shots[2]);
+		a.barrel = barrel.transform;
+		a.flamethrowerAudio = arm.AddComponent<AudioSource>();
+		a.weaponSprite = Go("Weapon", arm.transform, 0.6f, 0f).AddComponent<SpriteRenderer>();
 		return go;
 	}
 
@@ -168,6 +222,7 @@ public static class Interludes
 			cannon.projectile = shot;
 			cannon.angleOffset = 90f;
 			cannon.playAudio = false;
+			cannon.speedMultiplier = 0.25f;
 		}
 		cannons.AddComponent<CreditsCannons>();
 	}

@@ -101,7 +101,7 @@ public class Cannon : MonoBehaviour
 			yield break;
 		}
 		// A spawnLimit of 0 means no limit.
-		if (spawnLimit > 0 && spawnCount > spawnLimit)
+		if (spawnLimit > 0 && spawnCount >= spawnLimit)
 		{
 			if (Debug.isDebugBuild) Debug.Log("Spawn limit exceeded");
 			yield break;

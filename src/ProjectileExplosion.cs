@@ -76,11 +76,10 @@ public class ProjectileExplosion : MonoBehaviour
         SpawnProjectile(dir, false);
         if (count > 1)
         {
-            // The loop spawns count more projectiles, spaced 360/(count-1) degrees apart, and its
-            // last one lands on dir again. With count 5 the steps are 90, 180, 270 and 360, so
-            // count+1 projectiles spawn and two share a direction.
-            float angleIncrement = 360f / (count - 1f);
-            for (int i = 0; i < count; i++)
+            // The loop spawns the other count-1 projectiles, 360/count degrees apart, so the ring
+            // of count projectiles is even.
+            float angleIncrement = 360f / count;
+            for (int i = 0; i < count - 1; i++)
             {
                 Vector2 projDir = (Quaternion.AngleAxis(angleIncrement * (i + 1), Vector3.back) * dir);
                 SpawnProjectile(projDir, false);

@@ -79,7 +79,7 @@ public class SpaceRock : MonoBehaviour
             Color pointsColor = Color.white;
             if (other.GetComponent<Projectile>().sourceGameObject != null)
             {
-                other.GetComponent<Projectile>().sourceGameObject.SendMessage("AddPoints", points);
+                other.GetComponent<Projectile>().sourceGameObject.SendMessage("AddPoints", (int)points);
                 pointsColor = other.GetComponent<Projectile>().sourceGameObject.GetComponent<Player>().Attributes.color;
             }
             GameObject pointsDisplay = (GameObject)Instantiate(pointsDisplayPrefab, transform.position, Quaternion.identity);

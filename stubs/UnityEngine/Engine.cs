@@ -145,6 +145,15 @@ namespace UnityEngine
 				foreach (object item in list) copy.Add(Remap(item, map));
 				return copy;
 			}
+			// A [Serializable] class of the game's (Projectile.Modifiers) is copied by value, as Unity serializes it.
+			Type type = value?.GetType();
+			if (type != null && type.IsClass && type.IsDefined(typeof(SerializableAttribute), false) && type.Assembly != typeof(object).Assembly && type.Assembly != typeof(Engine).Assembly
+				&& type.GetConstructor(Type.EmptyTypes) != null)
+			{
+				object copy = Activator.CreateInstance(type);
+				foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public)) if (!f.IsNotSerialized) f.SetValue(copy, Remap(f.GetValue(value), map));
+				return copy;
+			}
 			return value;
 		}
 

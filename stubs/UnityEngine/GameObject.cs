@@ -42,6 +42,8 @@ namespace UnityEngine
 		{
 			if (active == value) return;
 			active = value;
+			// Deactivated, a 2-D body leaves the physics world and comes back at rest (pooled projectiles rely on it).
+			if (!value) foreach (Rigidbody2D rb in GetComponentsInChildren<Rigidbody2D>(true)) rb.Stop();
 			Engine.Refresh(this);
 		}
 

@@ -38,6 +38,7 @@ namespace UnityEngine
 		}
 
 		internal float Mass { get { return mass > 0f ? mass : 1f; } }
+		internal void Stop() { velocity = force = contactVelocity = Vector2.zero; torque = angularVelocity = 0f; }
 
 		// One fixed step: gravity, forces and drag change the velocity of a dynamic body; any body moves by its velocity.
 		internal void Integrate(float dt)

@@ -4,7 +4,8 @@ namespace UnityEngine
 	public sealed class Light : Behaviour
 	{
 		public Color color { get; set; } = Color.white;
-		public float intensity { get; set; } = 1f;
+		float level = 1f;
+		public float intensity { get => level; set => level = Mathf.Clamp(value, 0f, 8f); }	// Unity keeps it within 0..8
 		public float range { get; set; } = 10f;
 	}
 }
