@@ -1,6 +1,6 @@
 // Each level's boss (part of the level scenes in Levels.cs): the game's boss scripts with the children, cannons and
 // fields they read, in the arena beyond the arena trigger (StartBossBattle, placed by Hazards.cs, where the camera
-// locks), which is pointed at the boss and the HUD; a level whose trigger is missing gets one here. Lasers pulse to the
+// locks; the bosses keep to its right), which is pointed at the boss and the HUD; a level whose trigger is missing gets one here. Lasers pulse to the
 // Global's music sync (Hazards.cs). Parts that are enemies of their own
 // (the critter boss's head, the mini-boss's switch) come with their boss. Every boss is built inactive and switched on
 // once its fields are set, as a scene object wakes with its fields loaded. Art and sound are blank placeholders.
@@ -12,6 +12,7 @@ public static class Bosses
 	static ObjectPool pool;
 	static GameObject points, shot, hit, blast, grenade, missile, critter;
 	static HUDRenderer hud;
+	static Transform player;
 	static float ax;	// the arena's centre (x): the trigger's, where the camera locks on y=8 with the ground near the bottom
 
 	internal static void Add(string level, Global global)
@@ -19,7 +20,8 @@ public static class Bosses
 		StartBossBattle trigger = Object.FindObjectOfType<StartBossBattle>();
 		ax = trigger ? trigger.transform.position.x : Hazards.ArenaX;
 		hud = Object.FindObjectOfType<HUDRenderer>();
-		points = global.playerArchetypeGameObject.GetComponent<Player>().pointsDisplayPrefab;
+		player = global.playerArchetypeGameObject.transform;
+		points = player.GetComponent<Player>().pointsDisplayPrefab;
 		pool = Object.FindObjectOfType<ObjectPool>();
 		shot = System.Array.Find(pool.objectPrefabs, p => p.name == "EnemyShot");
 		System.Func<GameObject> build = level switch
@@ -39,13 +41,13 @@ public static class Bosses
 		}
 	}
 
-	// The arena trigger where Hazards.cs placed none (the Mountain's mini-boss): as theirs, across the level where the
-	// camera then locks, with the last checkpoint (x=90) inside the view.
+	// The arena trigger where Hazards.cs placed none (the Mountain's mini-boss): as theirs, where the camera then locks,
+	// with the last checkpoint (x=90) inside the view; only as high as a player, so shots fly over it.
 	static void Trigger()
 	{
-		GameObject go = Scenes.Go("StartBossBattle", null, ax, 8f);
-		Box(go, 2f, 20f);
-		go.AddComponent<StartBossBattle>();
+		GameObject go = Scenes.Go("StartBossBattle", null, ax, 1f);
+		Box(go, 2f, 6f);
+		go.AddComponent<StartBossBattle>().target = Scenes.Go("ArenaCenter", null, ax, 6f).transform;
 	}
 
 	static GameObject Prefab(GameObject go) { Engine.MakePrefab(go); return go; }
@@ -232,7 +234,7 @@ public static class Bosses
 		h.hitPrefab = hit;
 		h.deathPrefab = blast;
 		e.path = new GameObject[5];
-		float[] path = { 12f, 9f, 0f, 13f, -12f, 9f, -12f, 3f, 0f, 4f };
+		float[] path = { 14f, 9f, 6f, 13f, 3f, 8f, 6f, 3f, 12f, 5f };
 		for (int i = 0; i < 5; i++) e.path[i] = Scenes.Go("CritterBossPath" + (i + 1), null, ax + path[2 * i], path[2 * i + 1]);
 		e.critterSpawn = new[] { critter };
 		e.projectile = shot;
@@ -277,7 +279,8 @@ public static class Bosses
 	}
 
 	// J84 Mountain: the mini-boss (the level's only boss; it ends nothing) lobs grenades, faster as it weakens. Its
-	// shield drops for 5 s while its switch (J80) on the arena floor is shot; dead, it sends the camera on.
+	// shield drops for 5 s while its switch (J80) on the floor behind it is shot; dead, it gives the camera back to the
+	// player (its cameraTarget), who goes on through the level.
 	static GameObject MiniBoss()
 	{
 		Enemy_TurretMiniBoss e = Boss<Enemy_TurretMiniBoss>("TurretMiniBoss", ax + 10f, 10f, 3f, 3f);
@@ -292,9 +295,9 @@ public static class Bosses
 		e.grenadeCannon = Cannon("GrenadeCannon", t, 0f, 1.5f, 90f, 2.5f, grenade);
 		e.grenadeCannon.speedMultiplier = 0.4f;
 		(e.cannonMovement = e.gameObject.AddComponent<SinMove_VLS>()).enabled = false;
-		e.cameraTarget = Scenes.Go("MiniBossCameraTarget", null, ax + 40f, 6f).transform;
+		e.cameraTarget = player;
 		e.hudRenderer = hud;
-		Enemy_TurretMiniBossSwitch s = Part("MiniBossSwitch", null, ax - 8f, -0.5f, 1f, 2f, false).AddComponent<Enemy_TurretMiniBossSwitch>();
+		Enemy_TurretMiniBossSwitch s = Part("MiniBossSwitch", null, ax + 16f, -0.5f, 1f, 2f, false).AddComponent<Enemy_TurretMiniBossSwitch>();
 		s.shield = shield.GetComponent<Shield>();
 		s.selfIllum = glow;
 		return e.gameObject;
@@ -304,8 +307,9 @@ public static class Bosses
 	// cannons, adding missiles (and its open sprite) below half health, faster as it weakens.
 	static GameObject RocketBoss()
 	{
-		Enemy_RocketBoss e = Boss<Enemy_RocketBoss>("RocketBoss", ax, 30f, 3f, 8f);
+		Enemy_RocketBoss e = Boss<Enemy_RocketBoss>("RocketBoss", ax + 10f, 30f, 3f, 8f);
 		Transform t = e.transform;
+		e.positionRange = 6f;
 		e.GetComponent<SpriteRenderer>().sprite = e.defaultSprite = Art("rocket", 3f, 8f);
 		e.openSprite = Art("rocket-open", 3f, 8f);
 		e.projectileCannons = new[] { Cannon("CannonLeft", t, -1.5f, 0f, 90f, 1f), Cannon("CannonRight", t, 1.5f, 0f, 90f, 1f) };
@@ -318,18 +322,18 @@ public static class Bosses
 	// weakens); below half health the cannons on its body join in. Dead, the balls of its neck fall.
 	static GameObject DinoBoss()
 	{
-		Enemy_DinoBoss e = Boss<Enemy_DinoBoss>("DinoBoss", ax + 8f, 6f, 3f, 2f);
-		e.gameObject.AddComponent<ConstantVelocity>().velocity = new Vector3(-1.5f, 0f, 0f);
+		Enemy_DinoBoss e = Boss<Enemy_DinoBoss>("DinoBoss", ax + 12f, 6f, 3f, 2f);
+		e.gameObject.AddComponent<ConstantVelocity>().velocity = new Vector3(-0.3f, 0f, 0f);
 		e.growlClip = Clip("growl", 2f);
 		e.yCoeff = 3f;
 		(e.cannon = Cannon("Cannon", e.transform, -1.5f, 0f, 180f, 2f)).enabled = false;
-		e.body = Part("DinoBossBody", null, ax + 18f, 0.5f, 4f, 4f, true);
+		e.body = Part("DinoBossBody", null, ax + 22f, 0.5f, 4f, 4f, true);
 		e.secondaryCannons = new[] { Cannon("CannonHigh", e.body.transform, -1f, 2f, 135f, 2f), Cannon("CannonLow", e.body.transform, -2f, 0f, 160f, 2f) };
 		foreach (Cannon c in e.secondaryCannons) c.enabled = false;
 		e.balls = new GameObject[4];
 		for (int i = 0; i < 4; i++)
 		{
-			GameObject b = Scenes.Go("DinoBossBall" + (i + 1), null, ax + 10f + 2f * i, 6f);
+			GameObject b = Scenes.Go("DinoBossBall" + (i + 1), null, ax + 14f + 2f * i, 6f);
 			b.tag = "Enemy";
 			b.AddComponent<SpriteRenderer>().sprite = Art("dino-ball", 1f, 1f);
 			b.AddComponent<Rigidbody2D>().isKinematic = true;

@@ -1,6 +1,7 @@
 // Each level's enemies (part of the level scenes in Levels.cs): the game's Enemy_* scripts with the children and fields
 // they read, placed beyond the camera's first view so that they wait until first seen. Each enemy is tagged Enemy and
 // hurts a player it touches (TriggerMediator); player shots hit its box. The critter that nests hand out is pooled.
+using System.Linq;
 using UnityEngine;
 
 public static class Enemies
@@ -17,12 +18,12 @@ public static class Enemies
 		gibs = Effect("Gibs");
 		wreck = Effect("Wreck");
 		critter = Prefab(Critter(0f, 0f).gameObject);
-		pool.objectPrefabs = Append(pool.objectPrefabs, sparks, critter);
+		pool.objectPrefabs = pool.objectPrefabs.Concat(new[] { sparks, critter }).ToArray();
 		switch (level)
 		{
 			case "TutorialNew": Trooper(30f, -2f); break;
 			case "City":
-				GunTrooper(30f, -2f, false);
+				GunTrooper(30f, 0f, -2f, false);
 				Dog(45f);
 				CannonTrooper(55f, 0f, false);
 				Trooper(62f, -3f);
@@ -38,7 +39,7 @@ public static class Enemies
 			case "Uphill":
 			case "CaveSecret":
 				Bat(32f, 3f, false);
-				Shield(GunTrooper(48f, -1.5f, true));
+				Shield(GunTrooper(48f, 0f, -1.5f, true));
 				Turret(55f, 6f);
 				break;
 			case "Mountain":
@@ -47,7 +48,7 @@ public static class Enemies
 				break;
 			case "Ascension":
 				CannonTrooper(30f, 6f, true);
-				GunTrooper(45f, 0f, false).hasJetpack = true;
+				GunTrooper(45f, 5f, 0f, false).hasJetpack = true;
 				Ship(55f, 8f);
 				break;
 			case "Desert":
@@ -63,7 +64,7 @@ public static class Enemies
 				break;
 			case "Space": Ship(40f, 5f); Critter(55f, 3f); break;
 			case "Challenge01": case "Challenge02": case "Challenge03": case "Challenge05":
-				GunTrooper(30f, -2f, false);
+				GunTrooper(30f, 0f, -2f, false);
 				Trooper(40f, -2f);
 				break;
 		}
@@ -73,12 +74,6 @@ public static class Enemies
 	static C Get<C>(Component on) where C : Component { return on.GetComponent<C>() ?? on.gameObject.AddComponent<C>(); }
 	static GameObject Prefab(GameObject go) { Engine.MakePrefab(go); return go; }
 	static AudioClip Clip(string name, float length = 1f) { return new AudioClip { name = name, length = length }; }
-	static GameObject[] Append(GameObject[] a, params GameObject[] more)
-	{
-		var list = new System.Collections.Generic.List<GameObject>(a);
-		list.AddRange(more);
-		return list.ToArray();
-	}
 
 	// A one-off effect (hit sparks, gibs, wreckage) that fades away.
 	static GameObject Effect(string name)
@@ -152,9 +147,9 @@ public static class Enemies
 		return e;
 	}
 
-	static Enemy_GunTrooper GunTrooper(float x, float walk, bool triShot)
+	static Enemy_GunTrooper GunTrooper(float x, float y, float walk, bool triShot)
 	{
-		Enemy_GunTrooper e = Enemy<Enemy_GunTrooper>("GunTrooper", x, 0f, 1.2f, 3f, 150);
+		Enemy_GunTrooper e = Enemy<Enemy_GunTrooper>("GunTrooper", x, y, 1.2f, 3f, 150);
 		Walker(e);
 		GameObject arm = Scenes.Go("Arm", e.transform, 0f, 0.4f);
 		arm.AddComponent<SpriteRenderer>();

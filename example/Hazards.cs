@@ -102,8 +102,7 @@ public static class Hazards
 		return Prefab(go);
 	}
 
-	// A rocket standing still until launched: its own collider is a trigger (players, shots), a smaller solid body below
-	// it meets the ground.
+	// A rocket standing still until launched: a trigger (players, shots) around a smaller solid body that meets the ground.
 	static T Rocket<T>(string id, float x, float y) where T : Rocket
 	{
 		GameObject go = Box(Shown(id, x, y, 1f, 2.6f), 1.2f, 2.6f, true);
@@ -111,7 +110,7 @@ public static class Hazards
 		go.layer = enemy;
 		go.AddComponent<AudioSource>().clip = Clip("rocket");
 		go.AddComponent<Rigidbody2D>().isKinematic = true;
-		Box(Scenes.Go("Body", go.transform), 0.6f, 2f, false);
+		Box(go, 0.6f, 2f, false);
 		T r = go.AddComponent<T>();
 		r.particles = Scenes.Go("Particles", go.transform, 0f, -1.3f);
 		r.particles.AddComponent<ParticleSystem>();
@@ -136,7 +135,7 @@ public static class Hazards
 		return l;
 	}
 
-	// A bat egg or grenade: its own collider is a trigger (players, shots, quicksand), a solid shell makes it bounce.
+	// A bat egg or grenade: a trigger (players, shots, quicksand) around a solid shell that makes it bounce.
 	static BatEgg Egg(string name, Transform parent, float x, float y, bool hanging)
 	{
 		GameObject go = Shown(name, x, y, 0.8f, 0.8f, parent);
@@ -144,7 +143,7 @@ public static class Hazards
 		go.layer = enemy;
 		go.AddComponent<Rigidbody2D>().isKinematic = hanging;
 		go.AddComponent<CircleCollider2D>().isTrigger = true;
-		Scenes.Go("Shell", go.transform).AddComponent<CircleCollider2D>().radius = 0.35f;
+		go.AddComponent<CircleCollider2D>().radius = 0.35f;
 		BatEgg e = go.AddComponent<BatEgg>();
 		e.explosionPrefab = explosion;
 		e.bounceClip = Clip("egg-bounce");
@@ -228,6 +227,7 @@ public static class Hazards
 
 	static void Mountain()
 	{
+		GameObject rubble = Effect("Rubble");
 		for (int i = 0; i < 3; i++)
 		{
 			// The ledge (first collider, the one that crumbles) and a trigger strip on its top, out of reach of a head below.
@@ -236,7 +236,7 @@ public static class Hazards
 			ledge.GetComponents<BoxCollider2D>()[1].offset = new Vector2(0f, 0.35f);
 			ledge.AddComponent<AudioSource>().clip = Clip("crumble");
 			Crumble c = ledge.AddComponent<Crumble>();
-			c.crumblePrefab = Effect("Rubble");
+			c.crumblePrefab = rubble;
 			c.respawnTime = 3f;
 		}
 		Launcher(Rocket<Rocket>("Rocket01", 20f, 11f).gameObject, 17f, false);

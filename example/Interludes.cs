@@ -94,7 +94,7 @@ public static class Interludes
 		ground.layer = LayerMask.NameToLayer("Ground");
 		ground.AddComponent<BoxCollider2D>().size = new Vector2(120f, 4f);
 		Go("Respawn").tag = "Respawn";
-		g.playerArchetypeGameObject = Player(Pool());
+		g.playerArchetypeGameObject = Levels.PlayerAndPool(g, false);
 		Vendor v = g.vendor = Go("Vendor").AddComponent<Vendor>();
 		v.positiveClip = new AudioClip { name = "positive" };
 		v.negativeClip = new AudioClip { name = "negative" };
@@ -125,6 +125,7 @@ public static class Interludes
 			item.AddComponent<VendorItem>().itemKey = Stock[i];
 		}
 		v.fadeToLevel = Trigger("Exit", 9f + 3f * Stock.Length + 2f, 2f, 6f).AddComponent<FadeToLevel>();
+		Levels.PhysicsSettings();
 	}
 
 	// A trigger standing on the ground (its top at y = -1.5).
@@ -138,60 +139,6 @@ public static class Interludes
 	}
 
 	// The pool with the prefabs Global.Start makes sure of; the player's three shots fly, the others are blanks here.
-	static GameObject[] Pool()
-	{
-		ObjectPool pool = Go("ObjectPool").AddComponent<ObjectPool>();
-		pool.objectPrefabs = Array.ConvertAll(new[] { "Shot", "FlamethrowerShot", "LaserShot", "EnemyShot", "SmallBlood", "RocketWarning",
-			"CoinSilver", "CoinGold", "CrateHit" }, n => Go(n));
-		for (int i = 0; i < 3; i++)
-		{
-			GameObject shot = pool.objectPrefabs[i];
-			shot.tag = "PlayerProjectile";
-			shot.AddComponent<SpriteRenderer>();
-			shot.AddComponent<ParticleSystem>();
-			shot.AddComponent<Rigidbody2D>().gravityScale = 0f;
-			shot.AddComponent<BoxCollider2D>().isTrigger = true;
-			shot.AddComponent<PlayerProjectile>().modifiers = new Projectile.Modifiers();
-		}
-		Array.ForEach(pool.objectPrefabs, Engine.MakePrefab);
-		return pool.objectPrefabs;
-	}
-
-	// The player archetype, as Global.Start and Player need it: body, shield, foot puff, head and arm with its shots.
-	// (Levels.cs keeps its builder private.)
-	static GameObject Player(GameObject[] shots)
-	{
-		GameObject go = Go("Player");
-		go.tag = "Player";
-		go.layer = LayerMask.NameToLayer("Player");
-		go.AddComponent<SpriteRenderer>().sprite = new Sprite { name = "player", size = new Vector2(2f, 3f) };
-		go.AddComponent<Rigidbody2D>().isKinematic = true;
-		go.AddComponent<BoxCollider2D>().size = new Vector2(1.5f, 3f);
-		go.AddComponent<CharacterController2D>().platformMask = 1 << LayerMask.NameToLayer("Ground");
-		go.AddComponent<Animator>();
-		go.AddComponent<PlayerFoley>().footStepClips = new[] { new AudioClip { name = "footstep" } };
-		Player p = go.AddComponent<Player>();
-		GameObject shield = Go("PlayerShield", go.transform);
-		shield.AddComponent<SpriteRenderer>();
-		shield.AddComponent<Shield>();
-		shield.SetActive(false);
-		Go("FootPuff", go.transform, 0f, -1.5f).AddComponent<ParticleSystem>();
-		p.head = Go("Head", go.transform, 0f, 1.2f);
-		p.head.AddComponent<SpriteRenderer>();
-		GameObject arm = Go("Arm", go.transform, 0f, 0.5f);
-		arm.AddComponent<SpriteRenderer>();
-		GameObject barrel = Go("Barrel", arm.transform, 1.2f, 0f);
-		barrel.AddComponent<ParticleSystem>();
-		barrel.AddComponent<AudioSource>();
-		barrel.AddComponent<SpriteRenderer>().enabled = false;
-		PlayerArm a = arm.AddComponent<PlayerArm>();
-		(a.projectile, a.flamethrowerProjectile, a.laserProjectile) = (shots[0], shots[1], shots[2]);
-		a.barrel = barrel.transform;
-		a.flamethrowerAudio = arm.AddComponent<AudioSource>();
-		a.weaponSprite = Go("Weapon", arm.transform, 0.6f, 0f).AddComponent<SpriteRenderer>();
-		return go;
-	}
-
 	static void GameOver()
 	{
 		Basics(true);

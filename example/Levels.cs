@@ -2,6 +2,7 @@
 // its follower, the Global object, the player archetype, the HUD, the object pool, the respawn point and checkpoints),
 // then each level's own objects. Art and sound are blank placeholders.
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -26,15 +27,7 @@ public static class Levels
 		global.cursor = new Texture2D(32, 32) { name = "cursor" };
 		DirectStart(global.debugAttributes);
 
-		ObjectPool pool = Scenes.Go("ObjectPool").AddComponent<ObjectPool>();
-		GameObject points = Prefab(Scenes.Go("PointsDisplay"));
-		points.AddComponent<TextMesh>().fontSize = 40;
-		GameObject groundHit = Effect("GroundHit");
-		pool.objectPrefabs = new[] {
-			Shot("Shot", "PlayerProjectile", typeof(PlayerProjectile), -1f), Shot("FlamethrowerShot", "PlayerProjectile", typeof(PlayerProjectile), 0.5f, true),
-			Shot("LaserShot", "PlayerProjectile", typeof(PlayerProjectile), -1f), Shot("EnemyShot", "EnemyProjectile", typeof(Projectile), -1f),
-			Effect("SmallBlood"), Effect("CrateHit"), groundHit, Warning(), Coin("CoinSilver", 1, points), Coin("CoinGold", 5, points) };
-		global.groundHitPrefab = groundHit;
+		GameObject archetype = PlayerAndPool(global, Array.IndexOf(jetpackLevels, name) >= 0);
 
 		int ground = LayerMask.NameToLayer("Ground"), oneway = LayerMask.NameToLayer("OnewayPlatform");
 		Block("Ground", ground, 150f, -3.5f, 400f, 4f);
@@ -52,7 +45,7 @@ public static class Levels
 		GameObject mark = Scenes.Go("CheckpointMark", null, 90f, 0f);
 		Trigger("SetCheckpoint", 85f, 1f, 2f, 6f).AddComponent<SetCheckpoint>().checkpoint = mark;
 
-		global.playerArchetypeGameObject = Player(Array.IndexOf(jetpackLevels, name) >= 0, points, pool.objectPrefabs);
+		global.playerArchetypeGameObject = archetype;
 		Hud();
 
 		// Each level's own objects: enemies, bosses, hazards, collectibles and effects from the files beside this one;
@@ -74,7 +67,37 @@ public static class Levels
 				for (int i = 1; i <= 3; i++) Scenes.Go("PlayerSpawn" + i, null, -6f * i, 2f);
 				break;
 		}
+		PhysicsSettings();
 		return true;
+	}
+
+	// The project's physics settings (its layer collision matrix, an engine setting): shots fly on their own layer,
+	// which passes through other shots, pickups and the trigger zones that only watch for players.
+	static readonly Type[] zones = { typeof(Checkpoint), typeof(SetCheckpoint), typeof(Tooltip), typeof(StartBossBattle), typeof(BossWarning),
+		typeof(RocketLaunch), typeof(MusicLooper), typeof(FadeOutMusic), typeof(FadeToLevel), typeof(Secret), typeof(ChallengeFinish),
+		typeof(CannonTrigger), typeof(TogglePlayerCV), typeof(Quicksand), typeof(VendorItem), typeof(UpgradesDisplay) };
+	internal static void PhysicsSettings()
+	{
+		int shots = LayerMask.NameToLayer("Projectiles"), zone = LayerMask.NameToLayer("Ignore Raycast");
+		foreach (int layer in new[] { shots, zone, LayerMask.NameToLayer("Pickups") }) Physics2D.IgnoreLayerCollision(shots, layer);
+		foreach (GameObject go in Engine.AllObjects())
+			if (go.GetComponent<Projectile>() != null) go.layer = shots;
+			else if (go.GetComponent<Collider2D>() is Collider2D c && c.isTrigger && zones.Any(t => go.GetComponent(t) != null)) go.layer = zone;
+	}
+
+	// The object pool with the prefabs the game pools, and the player archetype that shoots them.
+	internal static GameObject PlayerAndPool(Global global, bool jetpack)
+	{
+		ObjectPool pool = Scenes.Go("ObjectPool").AddComponent<ObjectPool>();
+		GameObject points = Prefab(Scenes.Go("PointsDisplay"));
+		points.AddComponent<TextMesh>().fontSize = 40;
+		GameObject groundHit = Effect("GroundHit");
+		pool.objectPrefabs = new[] {
+			Shot("Shot", "PlayerProjectile", typeof(PlayerProjectile), -1f), Shot("FlamethrowerShot", "PlayerProjectile", typeof(PlayerProjectile), 0.5f, true),
+			Shot("LaserShot", "PlayerProjectile", typeof(PlayerProjectile), -1f), Shot("EnemyShot", "EnemyProjectile", typeof(Projectile), -1f),
+			Effect("SmallBlood"), Effect("CrateHit"), groundHit, Warning(), Coin("CoinSilver", 1, points), Coin("CoinGold", 5, points) };
+		global.groundHitPrefab = groundHit;
+		return Player(jetpack, points, pool.objectPrefabs);
 	}
 
 	// A level started directly (no menus before it) takes its player slot from the Global's debug attributes, as a

@@ -25,6 +25,7 @@ namespace UnityEngine
 
 		internal static void Register(GameObject go) { objects.Add(go); }
 
+		internal static IEnumerable<GameObject> AllObjects() { return objects.Where(g => !g.destroyed).ToList(); }
 		internal static IEnumerable<GameObject> LiveObjects()
 		{
 			return objects.Where(g => !g.destroyed && !g.InPrefab && g.activeInHierarchy).ToList();

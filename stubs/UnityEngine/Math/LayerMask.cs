@@ -9,7 +9,7 @@ namespace UnityEngine {
 		static LayerMask() {
 			names[0] = "Default"; names[1] = "TransparentFX"; names[2] = "Ignore Raycast"; names[4] = "Water"; names[5] = "UI";
 			names[8] = "Ground"; names[9] = "OnewayPlatform"; names[10] = "MovingPlatform"; names[11] = "Crate";
-			names[12] = "Enemy"; names[13] = "Player"; names[14] = "Gore"; names[15] = "Pickups";
+			names[12] = "Enemy"; names[13] = "Player"; names[14] = "Gore"; names[15] = "Pickups"; names[16] = "Projectiles";
 		}
 
 		public static implicit operator int(LayerMask mask) => mask.value;

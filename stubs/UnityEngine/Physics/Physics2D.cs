@@ -21,12 +21,19 @@ namespace UnityEngine
 			public override int GetHashCode() { return RuntimeHelpers.GetHashCode(a) ^ RuntimeHelpers.GetHashCode(b); }
 		}
 		static Dictionary<Pair, bool> touching = new Dictionary<Pair, bool>();
+		// The project's layer collision matrix (an engine setting the host makes): layer pairs that never touch.
+		static readonly HashSet<(int, int)> ignored = new HashSet<(int, int)>();
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+		{
+			if (ignore) { ignored.Add((layer1, layer2)); ignored.Add((layer2, layer1)); }
+			else { ignored.Remove((layer1, layer2)); ignored.Remove((layer2, layer1)); }
+		}
 
 		[ModuleInitializer]
 		internal static void Hook()
 		{
 			Engine.FixedStep += Step;
-			Engine.Resetting += () => { touching.Clear(); gravity = defaultGravity; };
+			Engine.Resetting += () => { touching.Clear(); ignored.Clear(); gravity = defaultGravity; };
 		}
 
 		static IEnumerable<Collider2D> Colliders(int layerMask)
@@ -143,7 +150,7 @@ namespace UnityEngine
 				for (int j = i + 1; j < sorted.Length && sorted[j].box.lo.x <= sorted[i].box.hi.x; j++)
 				{
 					Collider2D b = sorted[j].c;
-					if (!Meet(sorted[i].box, sorted[j].box)) continue;
+					if (!Meet(sorted[i].box, sorted[j].box) || ignored.Contains((a.gameObject.layer, b.gameObject.layer))) continue;
 					Rigidbody2D ra = owner[a], rb = owner[b];
 					if (ra == null && rb == null || ra != null && ReferenceEquals(ra, rb)) continue;
 					bool trigger = a.isTrigger || b.isTrigger;
