@@ -57,6 +57,7 @@ public static class Host
 			case "mousebutton": Input.SetMouseButton((int)Num(w[1]), w[2] == "down"); Engine.Step(); break;
 			case "pad": Pads.Command(w); Engine.Step(); break;
 			case "load": Application.LoadLevel(w[1]); Engine.Step(); break;
+			case "focus": Engine.Focus(w[1] == "on"); Engine.Step(); break;
 			case "show": if (w.Length > 1) ShowObject(string.Join(" ", w.Skip(1))); else Show(); break;
 			case "state": State(); break;
 			default: Console.WriteLine("? unknown command: " + w[0]); break;
@@ -141,6 +142,7 @@ public static class Host
 		if (v is UnityEngine.Object uo) return uo ? uo.name : "null";
 		if (v == null) return "null";
 		if (v is string s) return s;
+		if (v is InControl.InputDevice pad) return pad.Name + (pad.Vibration > 0f ? " (vibrating " + pad.Vibration + ")" : "");
 		if (v is IDictionary d) return "{" + string.Join(", ", d.Keys.Cast<object>().Select(k => k + ": " + Value(d[k], depth + 1))) + "}";
 		if (v is IEnumerable e) return "[" + string.Join(", ", e.Cast<object>().Select(x => Value(x, depth + 1))) + "]";
 		if (v is float f) return f.ToString("0.###", CultureInfo.InvariantCulture);
