@@ -1,9 +1,9 @@
 // Each level's boss (part of the level scenes in Levels.cs): the game's boss scripts with the children, cannons and
-// fields they read, in the arena beyond the arena trigger (StartBossBattle, placed by Hazards.cs, where the camera
-// locks; the bosses keep to its right), which is pointed at the boss and the HUD; a level whose trigger is missing gets one here. Lasers pulse to the
-// Global's music sync (Hazards.cs). Parts that are enemies of their own
-// (the critter boss's head, the mini-boss's switch) come with their boss. Every boss is built inactive and switched on
-// once its fields are set, as a scene object wakes with its fields loaded. Art and sound are blank placeholders.
+// fields they read, in the arena right of the arena trigger (StartBossBattle, placed by Hazards.cs; the camera locks
+// there), which is pointed at the boss and the HUD; a level whose trigger is missing gets one here. Parts that are
+// enemies of their own (the critter boss's head, the mini-boss's switch) come with their boss. Lasers pulse to the
+// Global's music sync (Hazards.cs). Every boss is built inactive and switched on once its fields are set, as a scene
+// object wakes with its fields loaded. Art and sound are blank placeholders.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -149,13 +149,14 @@ public static class Bosses
 		return box;
 	}
 
-	// A child that switches on with the fight: a trigger inset 1 unit in its boss's box, so a shot meets the box first.
+	// A child that switches on with the fight and hurts a player who touches the boss: a trigger on the layer shots fly
+	// through (Levels.PhysicsSettings), so they still meet the boss's own box.
 	static GameObject Hurt(string name, Transform parent, float w, float h)
 	{
 		GameObject go = Scenes.Go(name, parent);
 		go.tag = "Enemy";
-		go.layer = parent.gameObject.layer;
-		Box(go, w - 2f, h - 2f);
+		go.layer = LayerMask.NameToLayer("Ignore Raycast");
+		Box(go, w, h);
 		go.AddComponent<TriggerMediator>();
 		go.SetActive(false);
 		return go;
@@ -375,9 +376,9 @@ public static class Bosses
 		return go;
 	}
 
-	// J88 Space (the last level): the critter queen lunges at the player every 10 s and fires; the first time she falls
-	// below half health her extra cannons and the critter cannon join. Dead, her body parts scatter (J89), the run's
-	// achievements are set and the game goes on to Stats.
+	// J88 Space (the last level): the critter queen floats in her cage (the ceiling and far wall of the arena), lunges
+	// at the player every 10 s and fires; the first time she falls below half health her extra cannons and the critter
+	// cannon join. Dead, her body parts scatter (J89), the run's achievements are set and the game goes on to Stats.
 	static GameObject CritterBoss2()
 	{
 		Enemy_CritterBoss2 e = Boss<Enemy_CritterBoss2>("CritterBoss2", ax + 10f, 8f, 5f, 5f);
@@ -385,8 +386,14 @@ public static class Bosses
 		Rigidbody2D rb = e.GetComponent<Rigidbody2D>();
 		rb.isKinematic = false;
 		rb.gravityScale = 0f;
-		rb.mass = 10f;
-		rb.drag = 1f;
+		rb.mass = 4f;
+		rb.drag = 2f;
+		foreach (float[] w in new[] { new[] { 0f, 24.5f, 60f, 1f }, new[] { 28f, 10f, 1f, 30f } })	// her cage: shots knock her about
+		{
+			GameObject wall = Scenes.Go("ArenaCage", null, ax + w[0], w[1]);
+			wall.layer = LayerMask.NameToLayer("Ground");
+			wall.AddComponent<BoxCollider2D>().size = new Vector2(w[2], w[3]);
+		}
 		e.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(5f, 5f);
 		e.gameObject.AddComponent<Animator>();
 		e.GetComponent<AudioSource>().clip = Clip("growl", 2f);

@@ -74,7 +74,7 @@ public class BossTests : GameTest
 		Shoot(lever, 1f);
 		Shoot(boss, 100f);
 		Do("wait 8");
-		Assert.Same(boss.cameraTarget, Camera.main.GetComponent<ICameraFollow>().Target);
+		Assert.Same(Player.transform, Camera.main.GetComponent<ICameraFollow>().Target);
 		Assert.Equal("Mountain", Scene);
 		Assert.Equal(0f, Hud.bossHealth);
 	}
@@ -100,6 +100,17 @@ public class BossTests : GameTest
 	[Fact]
 	public void PhasesChangeAtHalfHealth()
 	{
+		Start("City");
+		Enter();
+		var chopper = Object.FindObjectOfType<Enemy_ChopperBoss>();
+		Shoot(chopper, 13f);
+		Do("wait 8");
+		Assert.Same(chopper.firstDamagedState, chopper.GetComponent<SpriteRenderer>().sprite);
+		Assert.True(chopper.cannon.Shooting && chopper.grenadeCannon.Shooting);
+		LineRenderer beam = chopper.laser.GetComponent<LineRenderer>();
+		for (int i = 0; i < 50 && !beam.enabled; i++) Do("wait 0.2");
+		Assert.True(beam.enabled && !chopper.cannon.Shooting && !chopper.grenadeCannon.Shooting);
+
 		Start("Desert");
 		Enter(3f);
 		var dino = Object.FindObjectOfType<Enemy_DinoBoss>();
