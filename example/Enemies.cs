@@ -28,7 +28,6 @@ public static class Enemies
 				CannonTrooper(55f, 0f, false);
 				Trooper(62f, -3f);
 				Chopper(75f, 8f);
-				ChopperSpawner(90f, 10f);
 				break;
 			case "Default":
 				Bat(32f, 3f, true);
@@ -67,6 +66,8 @@ public static class Enemies
 				GunTrooper(30f, 0f, -2f, false);
 				Trooper(40f, -2f);
 				break;
+			// The endless chopper drops troopers and supplies wherever the camera is: the arena with no exit and no boss.
+			case "Cave-DeathMatch": ChopperSpawner(20f, 10f); break;
 		}
 	}
 

@@ -131,7 +131,7 @@ public class EnemyTests : GameTest
 		Enemy_Chopper chopper = Find<Enemy_Chopper>();
 		Go(62f, 3f);
 		Assert.True(chopper.GetComponent<ConstantVelocity>().triggered && chopper.cannon.Shooting);
-		Go(80f, 4f);
+		Do("load Cave-DeathMatch", "wait 3");
 		Assert.NotNull(GameObject.Find("Trooper(Clone)"));
 	}
 
