@@ -6,6 +6,7 @@
 // object wakes with its fields loaded. Art and sound are blank placeholders.
 using System.Collections.Generic;
 using UnityEngine;
+using static Scenes;
 
 public static class Bosses
 {
@@ -50,8 +51,6 @@ public static class Bosses
 		go.AddComponent<StartBossBattle>().target = Scenes.Go("ArenaCenter", null, ax, 6f).transform;
 	}
 
-	static GameObject Prefab(GameObject go) { Engine.MakePrefab(go); return go; }
-	static AudioClip Clip(string name, float length = 1f) { return new AudioClip { name = name, length = length }; }
 	static Sprite Art(string name, float w, float h) { return new Sprite { name = name, size = new Vector2(w, h) }; }
 	static void Pool(params GameObject[] more)
 	{
@@ -63,8 +62,8 @@ public static class Bosses
 	// The shared prefabs: the pooled hit sparks, grenades, missiles and critters, and the blast a boss part leaves.
 	static void Prefabs()
 	{
-		hit = Effect("BossHit");
-		blast = Effect("BossBlast");
+		hit = Enemies.Gore("BossHit", 2f);
+		blast = Enemies.Gore("BossBlast", 2f);
 		grenade = Part("BossGrenade", null, 0f, 0f, 0.6f, 0.6f, false);
 		grenade.tag = "EnemyProjectile";
 		grenade.AddComponent<Rigidbody2D>().gravityScale = 2f;
@@ -93,16 +92,6 @@ public static class Bosses
 		c.hitPrefab = hit;
 		c.deathPrefab = blast;
 		Pool(hit, Prefab(grenade), Prefab(missile), Prefab(critter));
-	}
-
-	static GameObject Effect(string name)
-	{
-		GameObject go = Scenes.Go(name);
-		go.AddComponent<SpriteRenderer>();
-		go.AddComponent<ParticleSystem>();
-		go.AddComponent<AudioSource>().clip = Clip(name);
-		go.AddComponent<GorePiece>().lifetime = 2f;
-		return Prefab(go);
 	}
 
 	// A part of a boss: a w×h sprite tagged Enemy (its own shots pass it), a trigger box that takes player shots and,

@@ -3,6 +3,7 @@
 // coins, a secret by the left wall. The AlienShip's rocket storage (J39) is placed with its hazards (Hazards.cs).
 using System;
 using UnityEngine;
+using static Scenes;
 
 public static class Collectibles
 {
@@ -34,11 +35,8 @@ public static class Collectibles
 
 	static GameObject Trigger(string name, float x, float y, float w, float h)
 	{
-		GameObject go = Scenes.Go(name, null, x, y);
+		GameObject go = Zone(name, x, y, w, h);
 		go.AddComponent<SpriteRenderer>();
-		BoxCollider2D box = go.AddComponent<BoxCollider2D>();
-		box.size = new Vector2(w, h);
-		box.isTrigger = true;
 		return go;
 	}
 

@@ -3,6 +3,7 @@
 // hurts a player it touches (TriggerMediator); player shots hit its box. The critter that nests hand out is pooled.
 using System.Linq;
 using UnityEngine;
+using static Scenes;
 
 public static class Enemies
 {
@@ -14,9 +15,9 @@ public static class Enemies
 		points = global.playerArchetypeGameObject.GetComponent<Player>().pointsDisplayPrefab;
 		shot = System.Array.Find(pool.objectPrefabs, p => p.name == "EnemyShot");
 		blood = System.Array.Find(pool.objectPrefabs, p => p.name == "SmallBlood");
-		sparks = Effect("Sparks");
-		gibs = Effect("Gibs");
-		wreck = Effect("Wreck");
+		sparks = Gore("Sparks");
+		gibs = Gore("Gibs");
+		wreck = Gore("Wreck");
 		critter = Prefab(Critter(0f, 0f).gameObject);
 		pool.objectPrefabs = pool.objectPrefabs.Concat(new[] { sparks, critter }).ToArray();
 		switch (level)
@@ -73,17 +74,15 @@ public static class Enemies
 
 	// A component the script's RequireComponent may have added already.
 	static C Get<C>(Component on) where C : Component { return on.GetComponent<C>() ?? on.gameObject.AddComponent<C>(); }
-	static GameObject Prefab(GameObject go) { Engine.MakePrefab(go); return go; }
-	static AudioClip Clip(string name, float length = 1f) { return new AudioClip { name = name, length = length }; }
 
 	// A one-off effect (hit sparks, gibs, wreckage) that fades away.
-	static GameObject Effect(string name)
+	internal static GameObject Gore(string name, float lifetime = 3f)
 	{
 		GameObject go = Scenes.Go(name);
 		go.AddComponent<SpriteRenderer>();
 		go.AddComponent<ParticleSystem>();
 		go.AddComponent<AudioSource>().clip = Clip(name);
-		go.AddComponent<GorePiece>().lifetime = 3f;
+		go.AddComponent<GorePiece>().lifetime = lifetime;
 		return Prefab(go);
 	}
 

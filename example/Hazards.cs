@@ -9,6 +9,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using static Scenes;
 
 public static class Hazards
 {
@@ -49,8 +50,6 @@ public static class Hazards
 		if (arenas.TryGetValue(level, out Type arena)) Arena(arena);
 	}
 
-	static GameObject Prefab(GameObject go) { Engine.MakePrefab(go); return go; }
-	static AudioClip Clip(string name) { return new AudioClip { name = name }; }
 	static GameObject Find(string prefab) { return Array.Find(pool.objectPrefabs, p => p.name == prefab); }
 
 	static GameObject Shown(string name, float x, float y, float w, float h, Transform parent = null)
@@ -66,15 +65,6 @@ public static class Hazards
 		box.size = new Vector2(w, h);
 		box.isTrigger = trigger;
 		return go;
-	}
-
-	static GameObject Zone(string name, float x, float y, float w, float h) { return Box(Scenes.Go(name, null, x, y), w, h, true); }
-
-	static GameObject Effect(string name)
-	{
-		GameObject go = Scenes.Go(name);
-		go.AddComponent<ParticleSystem>();
-		return Prefab(go);
 	}
 
 	// The explosion every hazard here ends in: its light swells to 8 and fades, the damage circle following it.

@@ -5,6 +5,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
+using static Scenes;
 
 public static class Levels
 {
@@ -41,9 +42,9 @@ public static class Levels
 		icon.AddComponent<SpriteRenderer>();
 		icon.SetActive(false);
 		respawn.AddComponent<PlayerSpawn>().icon = icon;
-		Trigger("Checkpoint", 45f, 1f, 2f, 6f).AddComponent<Checkpoint>();
+		Zone("Checkpoint", 45f, 1f, 2f, 6f).AddComponent<Checkpoint>();
 		GameObject mark = Scenes.Go("CheckpointMark", null, 90f, 0f);
-		Trigger("SetCheckpoint", 85f, 1f, 2f, 6f).AddComponent<SetCheckpoint>().checkpoint = mark;
+		Zone("SetCheckpoint", 85f, 1f, 2f, 6f).AddComponent<SetCheckpoint>().checkpoint = mark;
 
 		global.playerArchetypeGameObject = archetype;
 		Hud();
@@ -122,23 +123,12 @@ public static class Levels
 		s.SetPlayerAttributes(1, a);
 	}
 
-	static GameObject Prefab(GameObject go) { Engine.MakePrefab(go); return go; }
-	static AudioClip Clip(string name) { return new AudioClip { name = name }; }
 
 	static GameObject Block(string name, int layer, float x, float y, float w, float h)
 	{
 		GameObject go = Scenes.Go(name, null, x, y);
 		go.layer = layer;
 		go.AddComponent<BoxCollider2D>().size = new Vector2(w, h);
-		return go;
-	}
-
-	static GameObject Trigger(string name, float x, float y, float w, float h)
-	{
-		GameObject go = Scenes.Go(name, null, x, y);
-		BoxCollider2D box = go.AddComponent<BoxCollider2D>();
-		box.size = new Vector2(w, h);
-		box.isTrigger = true;
 		return go;
 	}
 
@@ -157,13 +147,6 @@ public static class Levels
 		Projectile p = (Projectile)go.AddComponent(type);
 		p.modifiers = new Projectile.Modifiers();
 		p.lifetime = lifetime;
-		return Prefab(go);
-	}
-
-	static GameObject Effect(string name)
-	{
-		GameObject go = Scenes.Go(name);
-		go.AddComponent<ParticleSystem>();
 		return Prefab(go);
 	}
 
@@ -300,7 +283,7 @@ public static class Levels
 	{
 		foreach (Pickup.PickupType type in types)
 		{
-			GameObject go = Trigger("Pickup" + type, x, -0.5f, 1f, 1f);
+			GameObject go = Zone("Pickup" + type, x, -0.5f, 1f, 1f);
 			go.layer = LayerMask.NameToLayer("Pickups");
 			go.AddComponent<SpriteRenderer>();
 			Pickup p = go.AddComponent<Pickup>();

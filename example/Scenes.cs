@@ -45,6 +45,27 @@ public static class Scenes
 		return t;
 	}
 
+	internal static GameObject Prefab(GameObject go) { Engine.MakePrefab(go); return go; }
+	internal static AudioClip Clip(string name, float length = 1f) { return new AudioClip { name = name, length = length }; }
+
+	// A trigger box: a zone that watches for players, items and exits.
+	internal static GameObject Zone(string name, float x, float y, float w, float h)
+	{
+		GameObject go = Go(name, null, x, y);
+		BoxCollider2D box = go.AddComponent<BoxCollider2D>();
+		box.size = new Vector2(w, h);
+		box.isTrigger = true;
+		return go;
+	}
+
+	// A plain particle effect, kept as a prefab.
+	internal static GameObject Effect(string name)
+	{
+		GameObject go = Go(name);
+		go.AddComponent<ParticleSystem>();
+		return Prefab(go);
+	}
+
 	// A UI button named after its handler, with an image and a label child.
 	internal static Button Btn(string name, Transform parent, Action click, Action enter = null)
 	{
