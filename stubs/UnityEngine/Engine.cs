@@ -66,7 +66,7 @@ namespace UnityEngine
 					if ((!active || !mb.enabled) && mb.onEnabled) { mb.onEnabled = false; Messages.Call(mb, "OnDisable"); }
 				}
 			}
-			if (!go.activeInHierarchy) coroutines.RemoveAll(co => co.owner.gameObject == go || co.owner.transform.IsChildOf(go.transform));
+			if (!go.activeInHierarchy) coroutines.RemoveAll(co => co.owner.transform.IsChildOf(go.transform));
 		}
 
 		static bool IsChildOf(this Transform t, Transform parent) { for (; t != null; t = t.parent) if (t == parent) return true; return false; }
@@ -152,7 +152,7 @@ namespace UnityEngine
 				&& type.GetConstructor(Type.EmptyTypes) != null)
 			{
 				object copy = Activator.CreateInstance(type);
-				foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public)) if (!f.IsNotSerialized) f.SetValue(copy, Remap(f.GetValue(value), map));
+				foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public)) if ((f.Attributes & FieldAttributes.NotSerialized) == 0) f.SetValue(copy, Remap(f.GetValue(value), map));
 				return copy;
 			}
 			return value;
@@ -306,8 +306,7 @@ namespace UnityEngine
 		// Loads a scene at once: every object not kept by DontDestroyOnLoad goes, then the host's builder fills the scene.
 		public static void LoadScene(string name)
 		{
-			foreach (GameObject go in objects.Where(g => g.transform.parent == null && !g.keepOnLoad && !g.isPrefab).ToList()) DestroyNow(go);
-			foreach (GameObject go in objects.Where(g => g.transform.parent == null && g.isPrefab && !g.keepOnLoad).ToList()) DestroyNow(go);
+			foreach (GameObject go in objects.Where(g => g.transform.parent == null && !g.keepOnLoad).ToList()) DestroyNow(go);
 			destroys.RemoveAll(d => d.obj.destroyed);
 			Application.loadedLevelName = name;
 			Time.LevelLoaded();

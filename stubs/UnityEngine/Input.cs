@@ -44,7 +44,6 @@ namespace UnityEngine
 		public static bool GetMouseButtonUp(int button) { return up.Contains(Mouse(button)); }
 		public static bool GetButtonDown(string buttonName) { return buttonName == "Jump" && GetKeyDown(KeyCode.Space); }
 		public static float GetAxisRaw(string axisName) { return axes.TryGetValue(axisName, out float v) ? v : 0f; }
-		public static bool anyKeyDown { get { return down.Count > 0; } }
 	}
 
 	public enum KeyCode

@@ -24,7 +24,6 @@ namespace UnityEngine
 		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, routine, null); }
 		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, null, methodName); }
 		public void StopAllCoroutines() { Engine.StopCoroutines(this, null, null); }
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class YieldInstruction { }

@@ -39,7 +39,7 @@ namespace UnityEngine
 			GameObject source = original as GameObject ?? (original as Component)?.gameObject;
 			if (source == null) return (T)original.MemberwiseClone();
 			var map = new Dictionary<Object, Object>();
-			GameObject copy = Engine.Clone(source, map);
+			Engine.Clone(source, map);
 			return (T)map[original];
 		}
 

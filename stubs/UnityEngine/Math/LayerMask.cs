@@ -16,11 +16,5 @@ namespace UnityEngine {
 		public static implicit operator LayerMask(int intVal) => new LayerMask { value = intVal };
 
 		public static int NameToLayer(string layerName) => layerName == null ? -1 : Array.IndexOf(names, layerName);
-		internal static string LayerToName(int layer) => layer >= 0 && layer < 32 ? names[layer] ?? "" : "";
-		internal static int GetMask(params string[] layerNames) {
-			int mask = 0;
-			foreach (string n in layerNames) { int l = NameToLayer(n); if (l >= 0) mask |= 1 << l; }
-			return mask;
-		}
 	}
 }
