@@ -109,7 +109,7 @@ public class iTween : MonoBehaviour
 					else path = new[] { here, target };
 				}
 				pathLengths = new float[path.Length];
-				for (int i = 1; i < path.Length; i++) { length += Distance(path[i - 1], path[i]); pathLengths[i] = length; }
+				for (int i = 1; i < path.Length; i++) { length += (path[i] - path[i - 1]).magnitude; pathLengths[i] = length; }
 				break;
 			case Kind.Scale:
 				startVector = transform.localScale;
@@ -195,7 +195,6 @@ public class iTween : MonoBehaviour
 	}
 
 	static Vector3 Lerp(Vector3 a, Vector3 b, float t) { return a + (b - a) * t; }
-	static float Distance(Vector3 a, Vector3 b) { Vector3 d = b - a; return (float)Math.Sqrt(d.x * d.x + d.y * d.y + d.z * d.z); }
 
 	void Complete()
 	{

@@ -54,6 +54,7 @@ public class BossTests : GameTest
 		Assert.Equal(level, State.LastLevelName);
 		Assert.Equal(next, State.NextLevelName);
 		Assert.Contains(next, SaveGame.data.unlockedLevels);
+		Assert.Contains("Level_" + level, SteamUserStats.Achievements);
 	}
 
 	[Fact]

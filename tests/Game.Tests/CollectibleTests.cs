@@ -91,49 +91,6 @@ public class CollectibleTests : GameTest
 		Assert.Null(GameObject.Find("SuperSecretExit"));
 	}
 
-	// J39: a boss brought down by shots (or the rocket storage shot once) unlocks the next level, sets last and next
-	// level and the level's achievement, and fades to Stats; the last boss gives Adventurer instead of an unlock.
-	[Theory]
-	[InlineData("City", "Enemy_ChopperBoss", "Default")]
-	[InlineData("Default", "Enemy_CritterBoss", "Uphill")]
-	[InlineData("Uphill", "Enemy_TurretBoss", "Mountain")]
-	[InlineData("Ascension", "Enemy_RocketBoss", "Desert")]
-	[InlineData("Desert", "Enemy_DinoBoss", "AlienShip")]
-	[InlineData("AlienShip", "RocketStorage", "AlienShipBoss")]
-	[InlineData("AlienShipBoss", "Enemy_ShipBoss", "Space")]
-	[InlineData("Space", "Enemy_CritterBoss2", null)]
-	public void BossDownUnlocksTheNextLevelAndGoesToStats(string level, string bossType, string next)
-	{
-		Start(level);
-		BringDown(bossType);
-		Assert.Equal(level, State.LastLevelName);
-		if (next == null) Assert.Contains("Adventurer", SteamUserStats.Achievements);
-		else
-		{
-			Assert.Equal(next, State.NextLevelName);
-			Assert.Contains(next, SaveGame.data.unlockedLevels);
-			Assert.Contains("Level_" + level, SteamUserStats.Achievements);
-		}
-	}
-
-	// Reveals the boss and shoots it (the ship core: its turrets) until the level is left.
-	static void BringDown(string bossType)
-	{
-		string level = Scene;
-		Do("wait 0.1");
-		MonoBehaviour boss = All<MonoBehaviour>().First(m => m.GetType().Name == bossType);
-		GameObject shot = ObjectPool.instance.GetObjectForType("Shot", false);
-		shot.GetComponent<Projectile>().sourceGameObject = Global.Instance.players[0].gameObject;
-		boss.SendMessage("Reveal", SendMessageOptions.DontRequireReceiver);
-		GameObject[] targets = boss is Enemy_ShipBoss ship ? ship.turrets.Select(t => t.gameObject).ToArray() : new[] { boss.gameObject };
-		for (int i = 0; i < 2000 && Scene == level; i++)
-		{
-			foreach (GameObject t in targets) if (t) t.SendMessage("Hit", shot, SendMessageOptions.DontRequireReceiver);
-			Do("wait 0.05");
-		}
-		Assert.Equal("Stats", Scene);
-	}
-
 	// J92: the final boss's run achievements follow mode, difficulty and player count.
 	[Fact]
 	public void LastBossGivesTheCompetitionAndTwoPlayerAchievements()
@@ -142,7 +99,13 @@ public class CollectibleTests : GameTest
 		State.SetGameMode(StateManager.GameModeEnum.Competition);
 		State.SetDifficulty(StateManager.Difficulty.Hard);
 		State.SetSinglePlayer(false);
-		BringDown("Enemy_CritterBoss2");
+		Do("wait 0.1");
+		Enemy_CritterBoss2 boss = Object.FindObjectOfType<Enemy_CritterBoss2>();
+		GameObject shot = ObjectPool.instance.GetObjectForType("Shot", false);
+		shot.GetComponent<Projectile>().sourceGameObject = Global.Instance.players[0].gameObject;
+		boss.SendMessage("Reveal");
+		for (int i = 0; i < 2000 && Scene == "Space"; i++) { if (boss) boss.SendMessage("Hit", shot); Do("wait 0.05"); }
+		Assert.Equal("Stats", Scene);
 		Assert.Equal(new[] { "Competition_Hard", "TwosCompany" }, SteamUserStats.Achievements.OrderBy(a => a));
 	}
 

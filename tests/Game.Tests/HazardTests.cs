@@ -158,8 +158,10 @@ public class HazardTests : GameTest
 		Do("wait 0.5");
 		Put(92f);
 		Do("wait 0.5", "mouse 1000 400", "mousebutton 0 down", "wait 0.5", "mousebutton 0 up");
+		Assert.Equal("AlienShip", State.LastLevelName);
 		Assert.Equal("AlienShipBoss", State.NextLevelName);
 		Assert.Contains("AlienShipBoss", SaveGame.data.unlockedLevels);
+		Assert.Contains("Level_AlienShip", Steamworks.SteamUserStats.Achievements);
 		Do("wait 7");
 		Assert.Equal("Stats", Scene);
 	}
