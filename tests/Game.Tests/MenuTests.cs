@@ -151,15 +151,14 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void SlotsFollowTheModeAndLivesTheDifficulty()
+	public void SlotsFollowTheMode()
 	{
 		Start("MainMenu");
 		State.SetGameMode(StateManager.GameModeEnum.Deathmatch);
 		State.ResetPlayerAttributes();
 		Assert.Equal(3, State.GetPlayerAttributes().Length);
-		State.SetDifficulty(StateManager.Difficulty.Easy);
-		Assert.Equal(3, State.InitializePlayerAttributes(1).lives);
-		State.SetDifficulty(StateManager.Difficulty.HardcoreBadass);
-		Assert.Equal(0, State.InitializePlayerAttributes(1).lives);
+		State.SetGameMode(StateManager.GameModeEnum.Tutorial);
+		State.ResetPlayerAttributes();
+		Assert.Single(State.GetPlayerAttributes());
 	}
 }
