@@ -21,7 +21,7 @@ public class CritterBoss2Death : MonoBehaviour {
 		// The hard-coded 10 is used here, not the force field, so changing force has no effect.
 		leftLeg.AddForce((Vector2.left + Vector2.down) * 10);
 		rightLeg.AddForce((Vector2.right+ Vector2.down) * 10);
-		leftArm.AddForce((Vector2.right + Vector2.up) * 10);
+		leftArm.AddForce((Vector2.left + Vector2.up) * 10);
 		rightArm.AddForce((Vector2.right+ Vector2.up) * 10);
 		head.AddForce((Vector2.up) * 10);
 		torso.AddForce((Vector2.down) * 10);

@@ -31,7 +31,7 @@ public class Enemy_CannonTrooper : Enemy_Base
         controller = GetComponent<CharacterController2D>();
         animator = GetComponent<Animator>();
 
-
+        StartCoroutine(ChangeDirection());
     }
 
     IEnumerator ChangeDirection()
@@ -65,9 +65,6 @@ public class Enemy_CannonTrooper : Enemy_Base
                     var currentRot = jetpack.transform.rotation.eulerAngles;
                     jetpack.transform.rotation = Quaternion.Euler(new Vector3(currentRot.x, -90.0f, currentRot.z));
                 }
-                // Runs on every turn, so the cannon's angle offset is multiplied by -180 again
-                // each time the trooper turns.
-                GetComponentInChildren<Cannon>().angleOffset *= -180;
                 break;
 
             case facing.Left:
@@ -79,9 +76,12 @@ public class Enemy_CannonTrooper : Enemy_Base
                     var currentRot = jetpack.transform.rotation.eulerAngles;
                     jetpack.transform.rotation = Quaternion.Euler(new Vector3(currentRot.x, 90.0f, currentRot.z));
                 }
-                GetComponentInChildren<Cannon>().angleOffset *= -180;
                 break;
         }
+
+        // The cannon's aim is mirrored when it points away from the side the trooper now faces.
+        Cannon cannon = GetComponentInChildren<Cannon>();
+        if (Mathf.Cos(cannon.angleOffset * Mathf.Deg2Rad) * transform.localScale.x < 0) cannon.angleOffset = 180 - cannon.angleOffset;
     }
 
     void Update()

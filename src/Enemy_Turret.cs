@@ -9,6 +9,7 @@ public class Enemy_Turret : Enemy_Base {
 	protected bool triggered = false;
 	public float targetingSpeed = 1f;
 	public float startingHealth = 20f;
+	float SmoothDampTime = 0f;
 	
 	/// Just sets up the internal variables
 	public Enemy_Turret() {
@@ -25,7 +26,6 @@ public class Enemy_Turret : Enemy_Base {
 	public void Update() {
 		if ( triggered ) {
 			// Finding the closest player then rotating to face it
-			float SmoothDampTime = 0f;
 			Player closestPlayer = Global.Instance.GetClosestPlayer( transform.position );
 			if ( closestPlayer != null && !locked ) {
 				Vector3 targetDir = closestPlayer.transform.position - transform.position;

@@ -63,7 +63,7 @@ public class LevelSelectMenu : MenuBase
     {
         // Hidden boost shortcut
         if ((InputManager.ActiveDevice.LeftBumper.IsPressed && InputManager.ActiveDevice.RightBumper.IsPressed && InputManager.ActiveDevice.LeftTrigger.IsPressed && InputManager.ActiveDevice.RightTrigger.IsPressed)
-            || Input.GetKeyDown(KeyCode.LeftControl) && Input.GetKeyDown(KeyCode.RightAlt))
+            || Input.GetKey(KeyCode.LeftControl) && Input.GetKey(KeyCode.RightAlt))
         {
             // Player indices passed to SetPlayerAttributes start at 1.
             int playerIndex = 1;

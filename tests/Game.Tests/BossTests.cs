@@ -92,6 +92,7 @@ public class BossTests : GameTest
 		Do("wait 1");
 		CritterBoss2Death parts = Object.FindObjectOfType<CritterBoss2Death>();
 		Assert.True(parts.head.transform.localPosition.y > 2f && parts.leftLeg.transform.localPosition.x < -1f);
+		Assert.True(parts.leftArm.transform.localPosition.x < -2f && parts.rightArm.transform.localPosition.x > 2f);
 		Do("wait 8");
 		Assert.Equal("Stats", Scene);
 		Assert.Equal("Space", State.LastLevelName);

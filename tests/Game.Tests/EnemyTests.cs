@@ -118,6 +118,31 @@ public class EnemyTests : GameTest
 	}
 
 	[Fact]
+	public void CannonTrooperTurnsToThePlayerAndAimsItsCannonThatWay()
+	{
+		Begin("City");
+		Enemy_CannonTrooper t = Find<Enemy_CannonTrooper>();
+		Cannon cannon = t.GetComponentInChildren<Cannon>();
+		Go(59f, 4f);
+		Assert.Equal(1f, t.transform.localScale.x);
+		Assert.Equal(0f, cannon.angleOffset);
+		Go(50f, 3f);
+		Assert.Equal(-1f, t.transform.localScale.x);
+		Assert.Equal(180f, cannon.angleOffset);
+	}
+
+	[Fact]
+	public void TurretTurnsToFaceThePlayer()
+	{
+		Begin("AlienShip");
+		Enemy_Turret turret = Find<Enemy_Turret>();
+		Go(25f, 6f);
+		Vector3 toPlayer = Player.transform.position - turret.transform.position;
+		float aim = Mathf.Atan2(toPlayer.y, toPlayer.x) * Mathf.Rad2Deg - 90f;
+		Assert.True(Mathf.Abs(Mathf.DeltaAngle(turret.transform.eulerAngles.z, aim)) < 10f);
+	}
+
+	[Fact]
 	public void FliersAndTurretsStartShootingWhenSeen()
 	{
 		Begin("AlienShip");

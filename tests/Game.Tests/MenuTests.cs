@@ -87,6 +87,17 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
+	public void HeldBoostKeysOnALevelClickMarkTheRunAsCheated()
+	{
+		Start("MainMenu");
+		Do("click NewGame1", "wait 0.5", "click Adventure", "wait 0.5", "click Normal", "wait 0.5", "click Army", "wait 0.5");
+		Do("click KeyboardMouse", "wait 0.5", "key LeftControl down", "key RightAlt down", "click CityButton", "wait 0.5");
+		PlayerAttributes p = State.GetPlayerAttributes(1);
+		Assert.True(p.sessionStats.cheated);
+		Assert.Equal(99, p.coins);
+	}
+
+	[Fact]
 	public void CompetitionStartsWithTheIntro()
 	{
 		Start("MainMenu");
