@@ -216,6 +216,8 @@ public static class Bosses
 		e.GetComponent<Collider2D>().enabled = false;
 		e.GetComponent<SpriteRenderer>().material.color = new Color(1f, 1f, 1f, 0f);
 		e.gameObject.AddComponent<AudioSource>().clip = Clip("flap");
+		// The wings beat as long as the flap sound, each beat sending Flap.
+		e.gameObject.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController { loopLength = 1f, events = new[] { (0f, "Flap") } };
 		Hurt("PlayerDamageTriggers", t, 5f, 4f);
 		Scenes.Go("Barrel", t, -2f, -1f);
 		GameObject head = Part("Head", t, 0f, 2.6f, 2f, 1.5f, false);

@@ -194,6 +194,8 @@ public static class Enemies
 	{
 		Enemy_Bat e = Enemy<Enemy_Bat>("Bat", x, y, 1.5f, 1f, 100);
 		Get<AudioSource>(e).clip = Clip("flap");
+		// The wings beat as long as the flap sound, each beat sending Flap.
+		Get<Animator>(e).runtimeAnimatorController = new RuntimeAnimatorController { loopLength = 1f, events = new[] { (0f, "Flap") } };
 		GameObject c = Scenes.Go(egg ? "BatEgg" : "Pickup", e.transform, 0f, -0.9f);
 		c.AddComponent<SpriteRenderer>();
 		c.AddComponent<Rigidbody2D>().isKinematic = true;

@@ -173,6 +173,9 @@ public static class Interludes
 		IntroCutScene cut = Go("IntroCutScene").AddComponent<IntroCutScene>();
 		cut.badassSprite = Go("BadassCloseup", cut.transform).AddComponent<SpriteRenderer>();
 		cut.subtitleText = Label("SubtitleText", Canvas());
+		// Its 20-s clip: the city shots under the city's light, then the default light, and the first level at the end.
+		cut.gameObject.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController
+			{ events = new[] { (4f, "SetCityLighting"), (16f, "SetDefaultLighting"), (20f, "LoadFirstLevel") } };
 	}
 
 	// No script in src drives the Ending, and none says where it leads: only the Global that Global.Start expects

@@ -64,10 +64,11 @@ public class EnemyTests : GameTest
 	}
 
 	[Fact]
-	public void BatFliesWhenSeenAndDropsItsEggOrPickupOnDeath()
+	public void BatFlapsWithItsSoundFliesWhenSeenAndDropsItsEggOrPickupOnDeath()
 	{
 		Begin("Default");
 		Enemy_Bat bat = Find<Enemy_Bat>();
+		Assert.True(bat.GetComponent<AudioSource>().isPlaying);
 		BatEgg egg = bat.GetComponentInChildren<BatEgg>();
 		Go(15f);
 		Assert.True(bat.transform.position.x < 30f);

@@ -41,6 +41,16 @@ public class InterludeTests : GameTest
 	}
 
 	[Fact]
+	public void IntroPlaysToItsEndUnderTheCityLightAndLoadsTutorialNewByItself()
+	{
+		Run("Intro", null, null);
+		Do("wait 10");
+		Assert.Equal(0.4f, RenderSettings.ambientLight.r, 2);
+		Do("wait 13.5");
+		Assert.Equal("TutorialNew", Scene);
+	}
+
+	[Fact]
 	public void StatsTallyEndsAtTheLevelsValuesFasterWhileHeldThenGoesToActIntro()
 	{
 		PlayerAttributes a = Run("Stats", "City", "Default");
