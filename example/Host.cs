@@ -80,8 +80,7 @@ public static class Host
 		Engine.Step();
 		Button b = FindButton(name);
 		if (b == null) return;
-		if (!b.interactable) Console.WriteLine("? button " + name + " is not interactable");
-		else foreach (Action a in b.onClick.ToList()) a();
+		if (!b.Click()) Console.WriteLine("? button " + name + " is not interactable");
 		Engine.Step();
 	}
 
@@ -90,7 +89,7 @@ public static class Host
 		Engine.Step();
 		Button b = FindButton(name);
 		if (b == null) return;
-		foreach (Action a in b.onPointerEnter.ToList()) a();
+		if (!b.PointerEnter()) Console.WriteLine("? button " + name + " is not active");
 		Engine.Step();
 	}
 

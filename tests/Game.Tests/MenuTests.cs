@@ -44,6 +44,15 @@ public class MenuTests : GameTest
 		Assert.Single(State.GetPlayerAttributes());
 	}
 
+	[Fact]	// the menu blocks its buttons as the transition starts
+	public void ASecondClickDuringATransitionIsIgnored()
+	{
+		Start("MainMenu");
+		Do("click NewGame1", "click NewGame2", "wait 0.5");
+		Assert.Equal("MainMenu-GameMode", Scene);
+		Assert.True(State.IsSinglePlayer);
+	}
+
 	[Fact]
 	public void GameModeHoverDescribesAndChallengeSetsHardcoreArmy()
 	{

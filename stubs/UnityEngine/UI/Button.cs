@@ -8,15 +8,17 @@ namespace UnityEngine.UI
 	{
 		public readonly List<Action> onClick = new List<Action>();
 		public readonly List<Action> onPointerEnter = new List<Action>();
-		public void Click()
+		public bool Click()
 		{
-			if (!IsActive() || !IsInteractable()) return;
+			if (!IsActive() || !IsInteractable()) return false;
 			foreach (Action a in onClick.ToArray()) a();
+			return true;
 		}
-		public void PointerEnter()
+		public bool PointerEnter()
 		{
-			if (!IsActive()) return;
+			if (!IsActive()) return false;
 			foreach (Action a in onPointerEnter.ToArray()) a();
+			return true;
 		}
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI's Selectable (interactable, and blocked by a parent CanvasGroup that is not); the real engine is not available here.
+// Stand-in for UnityEngine.UI's Selectable (interactable, and blocked by a parent CanvasGroup that is not or a parent Canvas that is disabled); the real engine is not available here.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -13,6 +13,7 @@ namespace UnityEngine.UI
 			{
 				CanvasGroup g = t.GetComponent<CanvasGroup>();
 				if (g != null && !g.interactable) return false;
+				if (t.GetComponent<Canvas>() is Canvas c && !c.enabled) return false;
 			}
 			return true;
 		}
