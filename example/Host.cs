@@ -49,7 +49,7 @@ public static class Host
 		switch (w[0])
 		{
 			case "wait": Engine.Run(Num(w[1])); break;
-			case "click": Click(w[1]); break;
+			case "click": Click(w[1], w.Length > 2 ? (int)Num(w[2]) : 1); break;
 			case "hover": Hover(w[1]); break;
 			case "key": Input.SetKey(Key(w[1]), w[2] == "down"); Engine.Step(); break;
 			case "tap": Input.SetKey(Key(w[1]), true); Engine.Step(); Input.SetKey(Key(w[1]), false); Engine.Step(); break;
@@ -67,18 +67,19 @@ public static class Host
 	static float Num(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 	static KeyCode Key(string s) { return (KeyCode)Enum.Parse(typeof(KeyCode), s, true); }
 
-	static Button FindButton(string name)
+	// The n-th active button of that name, in the order `show` lists them.
+	static Button FindButton(string name, int n = 1)
 	{
-		Button b = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(x => x.name == name);
+		Button b = UnityEngine.Object.FindObjectsOfType<Button>().Where(x => x.name == name).ElementAtOrDefault(n - 1);
 		if (b == null) Console.WriteLine("? no active button " + name);
 		return b;
 	}
 
 	// The pointer acts during a frame, after the scene's scripts have started.
-	public static void Click(string name)
+	public static void Click(string name, int n)
 	{
 		Engine.Step();
-		Button b = FindButton(name);
+		Button b = FindButton(name, n);
 		if (b == null) return;
 		if (!b.Click()) Console.WriteLine("? button " + name + " is not interactable");
 		Engine.Step();

@@ -123,7 +123,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void ChallengeRowsShowParAndTheSavedBestTime()
+	public void ChallengeRowsShowTheSavedBestTimeAndStartTheirOwnChallenge()
 	{
 		Start("MainMenu");
 		SaveGameManager.Load();
@@ -132,8 +132,8 @@ public class MenuTests : GameTest
 		Do("click NewGame1", "wait 0.5", "click Challenge", "wait 0.5", "click KeyboardMouse", "wait 0.5");
 		Text[] best = Object.FindObjectsOfType<Text>().Where(t => t.name == "YourTimeText").ToArray();
 		Assert.Equal(new[] { "---", "12", "---", "---" }, best.Select(t => t.text));
-		Do("click Challenge", "wait 0.5");
-		Assert.Contains("scene: Challenge01", Log.ToString());
+		Do("click Challenge 2", "wait 0.5");
+		Assert.Contains("scene: Challenge02", Log.ToString());
 	}
 
 	[Fact]
