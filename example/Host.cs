@@ -128,6 +128,7 @@ public static class Host
 	{
 		if (o == null) return " null";
 		var parts = new List<string>();
+		if (o is Behaviour b) parts.Add("enabled=" + b.enabled);
 		foreach (FieldInfo f in o.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
 			parts.Add(f.Name + "=" + Value(f.GetValue(o), 0));
 		// The stand-ins keep their state in properties: show those of the stand-in's own classes.
