@@ -122,6 +122,7 @@ public static class Host
 		for (int i = 0; i < players.Length; i++)
 			if (players[i] != null) Console.WriteLine("player " + (i + 1) + Describe(players[i]));
 		Console.WriteLine("save" + Describe(SaveGame.data));
+		Console.WriteLine("steam stats " + Value(Steamworks.SteamUserStats.Stats, 0) + ", achievements " + Value(Steamworks.SteamUserStats.Achievements, 0));
 	}
 
 	public static string Describe(object o)

@@ -8,7 +8,7 @@ namespace Steamworks
 		static readonly Dictionary<string, int> stats = new Dictionary<string, int>();
 		static readonly HashSet<string> achievements = new HashSet<string>();
 
-		// For tests: the achievements set so far and the stats' values.
+		// For the host's `state` and tests: the achievements set so far and the stats' values.
 		internal static IReadOnlyCollection<string> Achievements { get { return achievements; } }
 		internal static IReadOnlyDictionary<string, int> Stats { get { return stats; } }
 
