@@ -209,6 +209,18 @@ public class EnemyTests : GameTest
 		Assert.True(t.transform.position.x > x + 0.5f);
 	}
 
+	[Fact]	// the shot starts inside the trooper and is past it by the next step
+	public void PointBlankShotHits()
+	{
+		Begin("TutorialNew");
+		Enemy_Trooper t = Find<Enemy_Trooper>();
+		Go(20f);
+		Player.transform.position = t.transform.position + new Vector3(-1.1f, 0f, 0f);
+		Do("mouse 1200 370", "mousebutton 0 down", "mousebutton 0 up", "wait 0.2");
+		Assert.Equal(1, Player.Attributes.levelStats.shotsFired);
+		Assert.Equal(1, Player.Attributes.levelStats.enemiesHit);
+	}
+
 	[Fact]
 	public void PointsGoToTheShooterWithAPopupInHisColour()
 	{

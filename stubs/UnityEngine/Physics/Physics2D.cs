@@ -86,11 +86,11 @@ namespace UnityEngine
 		{
 			float dt = Time.fixedDeltaTime;
 			List<Rigidbody2D> bodies = Engine.Live<Rigidbody2D>().ToList();
-			foreach (Rigidbody2D rb in bodies) rb.Integrate(dt);
-
 			List<Collider2D> cols = Engine.Live<Collider2D>().Where(c => c.enabled).ToList();
 			var owner = new Dictionary<Collider2D, Rigidbody2D>();
 			foreach (Collider2D c in cols) owner[c] = c.attachedRigidbody;
+			Dictionary<Pair, bool> start = Overlaps(cols, owner);
+			foreach (Rigidbody2D rb in bodies) rb.Integrate(dt);
 			var solid = cols.Where(c => !c.isTrigger && owner[c] == null).Select(c => (c, box: Box(c, 0f))).ToList();
 			foreach (Rigidbody2D rb in bodies.Where(b => Dynamic(b)))
 			{
@@ -107,7 +107,7 @@ namespace UnityEngine
 					if (!moved) break;
 				}
 			}
-			Contacts(cols, owner);
+			Contacts(cols, owner, start);
 		}
 
 		// Moves a dynamic body out of a static collider and takes away the velocity into its surface (with friction).
@@ -138,9 +138,8 @@ namespace UnityEngine
 			return true;
 		}
 
-		// Every overlapping pair of which one has a body: trigger messages (Enter, Stay, Exit) or collision messages
-		// (Enter, Exit) when one of the bodies is dynamic. A pair that ends for any reason gets its Exit.
-		static void Contacts(List<Collider2D> cols, Dictionary<Collider2D, Rigidbody2D> owner)
+		// Every overlapping pair of which one has a body, and whether it is a trigger pair.
+		static Dictionary<Pair, bool> Overlaps(List<Collider2D> cols, Dictionary<Collider2D, Rigidbody2D> owner)
 		{
 			var now = new Dictionary<Pair, bool>();
 			var sorted = cols.Select(c => (c, box: Box(c, ContactMargin))).OrderBy(e => e.box.lo.x).ToArray();
@@ -159,6 +158,16 @@ namespace UnityEngine
 					now[new Pair { a = a, b = b }] = trigger;
 				}
 			}
+			return now;
+		}
+
+		// Trigger messages (Enter, Stay, Exit) or collision messages (Enter, Exit) when one of the bodies is dynamic. A pair
+		// that ends for any reason gets its Exit. A new trigger pair that met at the step's start and has parted by its end
+		// still gets its Enter (and its Exit on the next step), so a shot fired point-blank hits.
+		static void Contacts(List<Collider2D> cols, Dictionary<Collider2D, Rigidbody2D> owner, Dictionary<Pair, bool> start)
+		{
+			Dictionary<Pair, bool> now = Overlaps(cols, owner);
+			foreach (var kv in start) if (kv.Value && !touching.ContainsKey(kv.Key)) now.TryAdd(kv.Key, true);
 			Dictionary<Pair, bool> before = touching;
 			touching = now;
 			foreach (var kv in now)
