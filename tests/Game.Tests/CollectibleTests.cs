@@ -43,6 +43,7 @@ public class CollectibleTests : GameTest
 		Assert.Equal(4 + 3, All<Coin>().Length);	// the level's row and the crate's three
 		SpriteRenderer coin = All<Coin>()[0].GetComponent<SpriteRenderer>();
 		Do("wait " + (8f - Time.timeSinceLevelLoad));
+		Assert.All(slats, s => Assert.True(s == null));	// flung out of sight, they removed themselves
 		float[] alphas = Enumerable.Range(0, 6).Select(_ => { Do("wait 0.05"); return coin.color.a; }).ToArray();
 		Assert.Contains(0f, alphas);
 		Assert.Contains(1f, alphas);

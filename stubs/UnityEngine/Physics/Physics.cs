@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's 3-D Physics (only the gravity setting, which nothing simulates); the real engine is not available here.
+// Stand-in for UnityEngine's 3-D Physics (the gravity setting, and each fixed step the 3-D bodies move); the real engine is not available here.
 using System.Runtime.CompilerServices;
 
 namespace UnityEngine
@@ -8,6 +8,10 @@ namespace UnityEngine
 		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
 		[ModuleInitializer]
-		internal static void Hook() { Engine.Resetting += () => gravity = new Vector3(0f, -9.81f, 0f); }
+		internal static void Hook()
+		{
+			Engine.Resetting += () => gravity = new Vector3(0f, -9.81f, 0f);
+			Engine.FixedStep += () => { foreach (Rigidbody rb in Engine.Live<Rigidbody>()) rb.Integrate(Time.fixedDeltaTime); };
+		}
 	}
 }
