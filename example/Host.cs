@@ -49,7 +49,7 @@ public static class Host
 		switch (w[0])
 		{
 			case "wait": Engine.Run(Num(w[1])); break;
-			case "click": Click(w[1]); break;
+			case "click": Click(w[1], w.Length > 2 ? (int)Num(w[2]) : 1); break;
 			case "hover": Hover(w[1]); break;
 			case "key": Input.SetKey(Key(w[1]), w[2] == "down"); Engine.Step(); break;
 			case "tap": Input.SetKey(Key(w[1]), true); Engine.Step(); Input.SetKey(Key(w[1]), false); Engine.Step(); break;
@@ -67,21 +67,21 @@ public static class Host
 	static float Num(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 	static KeyCode Key(string s) { return (KeyCode)Enum.Parse(typeof(KeyCode), s, true); }
 
-	static Button FindButton(string name)
+	// The n-th active button of that name, in the order `show` lists them.
+	static Button FindButton(string name, int n = 1)
 	{
-		Button b = UnityEngine.Object.FindObjectsOfType<Button>().FirstOrDefault(x => x.name == name);
+		Button b = UnityEngine.Object.FindObjectsOfType<Button>().Where(x => x.name == name).ElementAtOrDefault(n - 1);
 		if (b == null) Console.WriteLine("? no active button " + name);
 		return b;
 	}
 
 	// The pointer acts during a frame, after the scene's scripts have started.
-	public static void Click(string name)
+	public static void Click(string name, int n)
 	{
 		Engine.Step();
-		Button b = FindButton(name);
+		Button b = FindButton(name, n);
 		if (b == null) return;
-		if (!b.interactable) Console.WriteLine("? button " + name + " is not interactable");
-		else foreach (Action a in b.onClick.ToList()) a();
+		if (!b.Click()) Console.WriteLine("? button " + name + " is not interactable");
 		Engine.Step();
 	}
 
@@ -90,7 +90,7 @@ public static class Host
 		Engine.Step();
 		Button b = FindButton(name);
 		if (b == null) return;
-		foreach (Action a in b.onPointerEnter.ToList()) a();
+		if (!b.PointerEnter()) Console.WriteLine("? button " + name + " is not active");
 		Engine.Step();
 	}
 
@@ -122,12 +122,14 @@ public static class Host
 		for (int i = 0; i < players.Length; i++)
 			if (players[i] != null) Console.WriteLine("player " + (i + 1) + Describe(players[i]));
 		Console.WriteLine("save" + Describe(SaveGame.data));
+		Console.WriteLine("steam stats " + Value(Steamworks.SteamUserStats.Stats, 0) + ", achievements " + Value(Steamworks.SteamUserStats.Achievements, 0));
 	}
 
 	public static string Describe(object o)
 	{
 		if (o == null) return " null";
 		var parts = new List<string>();
+		if (o is Behaviour b) parts.Add("enabled=" + b.enabled);
 		foreach (FieldInfo f in o.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
 			parts.Add(f.Name + "=" + Value(f.GetValue(o), 0));
 		// The stand-ins keep their state in properties: show those of the stand-in's own classes.

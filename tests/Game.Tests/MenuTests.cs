@@ -44,6 +44,15 @@ public class MenuTests : GameTest
 		Assert.Single(State.GetPlayerAttributes());
 	}
 
+	[Fact]	// the menu blocks its buttons as the transition starts
+	public void ASecondClickDuringATransitionIsIgnored()
+	{
+		Start("MainMenu");
+		Do("click NewGame1", "click NewGame2", "wait 0.5");
+		Assert.Equal("MainMenu-GameMode", Scene);
+		Assert.True(State.IsSinglePlayer);
+	}
+
 	[Fact]
 	public void GameModeHoverDescribesAndChallengeSetsHardcoreArmy()
 	{
@@ -125,7 +134,7 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
-	public void ChallengeRowsShowParAndTheSavedBestTime()
+	public void ChallengeRowsShowTheSavedBestTimeAndStartTheirOwnChallenge()
 	{
 		Start("MainMenu");
 		SaveGameManager.Load();
@@ -134,8 +143,8 @@ public class MenuTests : GameTest
 		Do("click NewGame1", "wait 0.5", "click Challenge", "wait 0.5", "click KeyboardMouse", "wait 0.5");
 		Text[] best = Object.FindObjectsOfType<Text>().Where(t => t.name == "YourTimeText").ToArray();
 		Assert.Equal(new[] { "---", "12", "---", "---" }, best.Select(t => t.text));
-		Do("click Challenge", "wait 0.5");
-		Assert.Contains("scene: Challenge01", Log.ToString());
+		Do("click Challenge 2", "wait 0.5");
+		Assert.Contains("scene: Challenge02", Log.ToString());
 	}
 
 	[Fact]
