@@ -27,14 +27,12 @@ namespace Steamworks
 			gameId = 0;
 			CallbackDispatcher.Clear();
 			SteamUserStats.Clear();
-			SteamClient.hook = null;
 		}
 	}
 
 	public static class SteamClient
 	{
-		internal static SteamAPIWarningMessageHook_t hook;
-		public static void SetWarningMessageHook(SteamAPIWarningMessageHook_t pFunction) { hook = pFunction; }
+		public static void SetWarningMessageHook(SteamAPIWarningMessageHook_t pFunction) { }
 	}
 
 	public static class SteamUser

@@ -9,7 +9,6 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return owner; } }
 		public Transform transform { get { return owner.transform; } }
-		public string tag { get { return owner.tag; } set { owner.tag = value; } }
 		internal override string GetName() { return owner != null ? owner.name : base.GetName(); }
 		internal override void SetName(string value) { if (owner != null) owner.name = value; else base.SetName(value); }
 

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Input: key, mouse and axis state that the host sets; edges are taken at each frame's start.
+// Stand-in for UnityEngine.Input: key and mouse state that the host sets (axes read 0); edges are taken at each frame's start.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -7,7 +7,6 @@ namespace UnityEngine
 	{
 		static readonly HashSet<string> held = new HashSet<string>(), previous = new HashSet<string>(), down = new HashSet<string>(), up = new HashSet<string>();
 		static readonly HashSet<string> heldNow = new HashSet<string>();
-		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		public static Vector3 mousePosition { get; internal set; }
 
 		static string Key(string name) { return name.Replace(" ", "").ToLowerInvariant(); }
@@ -17,7 +16,6 @@ namespace UnityEngine
 		public static void SetKey(KeyCode key, bool pressed) { Set(Key(key), pressed); }
 		public static void SetMouseButton(int button, bool pressed) { Set(Mouse(button), pressed); }
 		public static void SetMousePosition(Vector3 position) { mousePosition = position; }
-		public static void SetAxisRaw(string axisName, float value) { axes[axisName] = value; }
 		static void Set(string key, bool pressed) { if (pressed) heldNow.Add(key); else heldNow.Remove(key); }
 
 		internal static void BeginFrame()
@@ -29,7 +27,7 @@ namespace UnityEngine
 		}
 		internal static void Reset()
 		{
-			held.Clear(); previous.Clear(); down.Clear(); up.Clear(); heldNow.Clear(); axes.Clear();
+			held.Clear(); previous.Clear(); down.Clear(); up.Clear(); heldNow.Clear();
 			mousePosition = Vector3.zero;
 		}
 
@@ -43,7 +41,7 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int button) { return down.Contains(Mouse(button)); }
 		public static bool GetMouseButtonUp(int button) { return up.Contains(Mouse(button)); }
 		public static bool GetButtonDown(string buttonName) { return buttonName == "Jump" && GetKeyDown(KeyCode.Space); }
-		public static float GetAxisRaw(string axisName) { return axes.TryGetValue(axisName, out float v) ? v : 0f; }
+		public static float GetAxisRaw(string axisName) { return 0f; }
 	}
 
 	public enum KeyCode

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.Resources: what the host registered under a path, else a blank placeholder asset of the
-// asked type (missing art); a GameObject that nothing registered gives null, as in Unity.
+// Stand-in for UnityEngine.Resources: a blank placeholder asset of the asked type (missing art), the same one each time
+// its path is asked; a GameObject path gives null, as in Unity.
 using System;
 using System.Collections.Generic;
 
@@ -9,7 +9,6 @@ namespace UnityEngine
 	{
 		static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
 
-		public static void Register(string path, Object asset) { assets[path] = asset; }
 		internal static void Reset() { assets.Clear(); }
 
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }

@@ -54,7 +54,6 @@ namespace UnityEngine
 		public void Translate(Vector3 translation) { position = position + rotation * translation; }
 		public void Rotate(Vector3 eulerAngles) { localRotation = localRotation * Quaternion.Euler(eulerAngles); }
 
-		public void SetParent(Transform parent) { SetParent(parent, true); }
 		public void SetParent(Transform parent, bool worldPositionStays)
 		{
 			if (parent == parentTransform) return;

@@ -3,7 +3,7 @@ using Steamworks;
 using UnityEngine;
 using Xunit;
 
-// The bosses (J81–J89): each revealed by its arena trigger, fought and brought down; then the rules the fights rest on.
+// The bosses: each revealed by its arena trigger, fought and brought down; then the rules the fights rest on.
 public class BossTests : GameTest
 {
 	static GameObject Player => GameObject.FindWithTag("Player");
@@ -128,7 +128,8 @@ public class BossTests : GameTest
 		var rocket = Object.FindObjectOfType<Enemy_RocketBoss>();
 		Shoot(rocket, 21f);
 		Do("wait 3.5");
-		while (!rocket.GetComponent<SpriteRenderer>().isVisible) Do("wait 0.1");
+		for (int i = 0; i < 100 && !rocket.GetComponent<SpriteRenderer>().isVisible; i++) Do("wait 0.1");
+		Assert.True(rocket.GetComponent<SpriteRenderer>().isVisible);
 		Assert.Same(rocket.openSprite, rocket.GetComponent<SpriteRenderer>().sprite);
 		Assert.True(rocket.missileCannons.All(c => c.Shooting));
 	}

@@ -3,14 +3,13 @@ using Steamworks;
 using UnityEngine;
 using Xunit;
 
-// Pickups, progression, the save game, achievements and stats (jobs J35–J41, J90–J92).
+// Pickups, progression, the save game, achievements and stats.
 public class CollectibleTests : GameTest
 {
 	static PlayerAttributes P1 { get { return State.GetPlayerAttributes(1); } }
 	static T[] All<T>() where T : Object { return Object.FindObjectsOfType<T>(); }
 	static void ShootCrate() { Do("mouse 1000 345", "mousebutton 0 down", "wait 0.3", "mousebutton 0 up", "wait 0.4"); }
 
-	// J35
 	[Fact]
 	public void CoinsAddTheirValueToPointsButCoinsStopAt999()
 	{
@@ -24,7 +23,6 @@ public class CollectibleTests : GameTest
 		Assert.All(popups, t => { Assert.Equal(20, t.fontSize); Assert.Equal(Color.green, t.color); });
 	}
 
-	// J36, J35
 	[Fact]
 	public void ShotCrateDamagesThenBreaksIntoSlatsAndCoinsThatBlinkAndVanish()
 	{
@@ -51,7 +49,7 @@ public class CollectibleTests : GameTest
 		Assert.Empty(All<Coin>());
 	}
 
-	// J37, J90: each secret once in the save, kept from one run to the next; the eighth gives Sleuthy.
+	// Each secret once in the save, kept from one run to the next; the eighth gives Sleuthy.
 	[Fact]
 	public void SecretIsSavedOnceAndTheLastOneGivesSleuthy()
 	{
@@ -78,7 +76,6 @@ public class CollectibleTests : GameTest
 		Assert.Null(SaveGame.data);
 	}
 
-	// J38
 	[Fact]
 	public void SuperSecretExitStandsOnlyWithBothSecretLevelsUnlocked()
 	{
@@ -92,7 +89,7 @@ public class CollectibleTests : GameTest
 		Assert.Null(GameObject.Find("SuperSecretExit"));
 	}
 
-	// J92: the final boss's run achievements follow mode, difficulty and player count.
+	// The final boss's run achievements follow mode, difficulty and player count.
 	[Fact]
 	public void LastBossGivesTheCompetitionAndTwoPlayerAchievements()
 	{
@@ -110,7 +107,7 @@ public class CollectibleTests : GameTest
 		Assert.Equal(new[] { "Competition_Hard", "TwosCompany" }, SteamUserStats.Achievements.OrderBy(a => a));
 	}
 
-	// J40: the best whole-second time stays; the challenge select shows it.
+	// The best whole-second time stays; the challenge select shows it.
 	[Fact]
 	public void ChallengeFinishKeepsTheBestTime()
 	{
@@ -125,7 +122,7 @@ public class CollectibleTests : GameTest
 		Assert.Contains(best.ToString(), All<UnityEngine.UI.Text>().Where(t => t.name == "YourTimeText").Select(t => t.text));
 	}
 
-	// J41: three pads join a deathmatch (the mode has no menu in src), the pistol is halved, a player respawns at its spawn.
+	// Three pads join a deathmatch (the mode has no menu in src), the pistol is halved, a player respawns at its spawn.
 	[Fact]
 	public void DeathmatchHasThreePlayersHalvedPistolsAndOwnSpawns()
 	{
@@ -144,7 +141,7 @@ public class CollectibleTests : GameTest
 		Assert.Equal(GameObject.Find("PlayerSpawn2").transform.position.x, players[1].transform.position.x);
 	}
 
-	// J91, J92: SteamManager starts Steam; deaths, whiskeys and 1337 reach Steam, and the stats screen reads them back.
+	// SteamManager starts Steam; deaths, whiskeys and 1337 reach Steam, and the stats screen reads them back.
 	[Fact]
 	public void SteamKeepsDeathsWhiskeysAnd1337ForTheStatsScreen()
 	{

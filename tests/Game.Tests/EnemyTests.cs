@@ -25,7 +25,7 @@ public class EnemyTests : GameTest
 		at.SendMessage("Hit", s);
 		return s;
 	}
-	static void Kill(Enemy_Base e) { while (e.gameObject.activeSelf) Shoot(e); }
+	static void Kill(Enemy_Base e) { for (int i = 0; i < 100 && e.gameObject.activeSelf; i++) Shoot(e); Assert.False(e.gameObject.activeSelf); }
 
 	[Fact]
 	public void GunTrooperWaitsUntilSeenThenWalksShootsAndDiesForPoints()
@@ -191,7 +191,8 @@ public class EnemyTests : GameTest
 		Begin("Default");
 		Enemy_CritterBossHead head = Find<Enemy_CritterBossHead>();
 		int score = Player.Attributes.score;
-		while (head) { Shoot(head, 2f); Do("wait 0.02"); }
+		for (int i = 0; i < 100 && head; i++) { Shoot(head, 2f); Do("wait 0.02"); }
+		Assert.False(head);
 		Assert.Equal(score, Player.Attributes.score);
 		Do("load Mountain", "wait 0.1");
 		Enemy_TurretMiniBossSwitch sw = Find<Enemy_TurretMiniBossSwitch>();

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// Level mechanics and hazards (jobs J42–J62), and the rules they rest on.
+// Level mechanics and hazards, and the rules they rest on.
 public class HazardTests : GameTest
 {
 	static Player Pl { get { return GameObject.Find("Player").GetComponent<Player>(); } }
@@ -16,7 +16,7 @@ public class HazardTests : GameTest
 	static Projectile[] Ring() { Projectile[] p = null; for (int i = 0; i < 150 && (p = Object.FindObjectsOfType<Projectile>()).Length == 0; i++) Do("wait 0.0167"); return p; }
 	static float[] Angles(Projectile[] ps) { return ps.Select(p => (float)Math.Round(Mathf.Atan2(p.GetComponent<Rigidbody2D>().force.y, p.GetComponent<Rigidbody2D>().force.x) * Mathf.Rad2Deg)).ToArray(); }
 
-	[Fact]	// J42
+	[Fact]
 	public void QuicksandSlowsThePlayerUntilHeIsOutAndHoldsTheTimeBomb()
 	{
 		Start("Desert");
@@ -30,7 +30,7 @@ public class HazardTests : GameTest
 		Assert.Equal(1f, Pl.movementScale);
 	}
 
-	[Fact]	// J43
+	[Fact]
 	public void LedgeCrumblesUnderAGroundedPlayerAndComesBackButNotWhenJumpedThrough()
 	{
 		Start("Mountain");
@@ -49,7 +49,7 @@ public class HazardTests : GameTest
 		Assert.Equal(1f, Get<Renderer>("Crumble1").material.color.a);
 	}
 
-	[Fact]	// J44
+	[Fact]
 	public void ConveyorCarriesTheGroundedPlayerUntilHeJumps()
 	{
 		Start("AlienShip");
@@ -62,7 +62,7 @@ public class HazardTests : GameTest
 		Assert.Equal(Vector2.zero, Pl.constantVelocity);
 	}
 
-	[Fact]	// J45, J47, J52
+	[Fact]
 	public void CaveCartRunsAndJumpsEggDropsOnThePlayerSpikesHurt()
 	{
 		Start("Uphill");
@@ -86,7 +86,7 @@ public class HazardTests : GameTest
 		Assert.True(Pl.Attributes.health < health - 0.8f);
 	}
 
-	[Fact]	// J46, J47
+	[Fact]
 	public void CactusFiresNeedlesBothWaysWhenThePlayerComes()
 	{
 		Start("Desert");
@@ -100,7 +100,7 @@ public class HazardTests : GameTest
 		Assert.True(Pl.Attributes.health < health);
 	}
 
-	[Fact]	// J48, J49
+	[Fact]
 	public void RocketFallsWithAWarningAndBurstsIntoAnEvenRingAndAnExplosion()
 	{
 		Start("Mountain");
@@ -120,7 +120,7 @@ public class HazardTests : GameTest
 		Assert.False(e.GetComponent<Collider2D>().enabled);
 	}
 
-	[Fact]	// J49, J50
+	[Fact]
 	public void ShotRocketScoresAndCountsForRocketScientist()
 	{
 		Start("Mountain");
@@ -137,7 +137,7 @@ public class HazardTests : GameTest
 		Assert.Contains("Destroyed 1 of 8 rockets", Log.ToString());
 	}
 
-	[Fact]	// J49
+	[Fact]
 	public void HomingRocketClimbsThenTurnsTowardThePlayerAndBlowsUp()
 	{
 		Start("Ascension");
@@ -151,7 +151,7 @@ public class HazardTests : GameTest
 		Assert.Null(GameObject.Find("Rocket03"));
 	}
 
-	[Fact]	// J51
+	[Fact]
 	public void ShotRocketStorageUnlocksTheBossLevelAndGoesToStats()
 	{
 		Start("AlienShip");
@@ -166,7 +166,7 @@ public class HazardTests : GameTest
 		Assert.Equal("Stats", Scene);
 	}
 
-	[Fact]	// J52, J54
+	[Fact]
 	public void CannonTriggerStartsTheCannonsAndTheGrenadeLauncherStopsAtItsLimit()
 	{
 		Start("Mountain");
@@ -182,7 +182,7 @@ public class HazardTests : GameTest
 		Assert.Equal(new[] { 50, 100, 200 }, points.OrderBy(p => p));	// halved with each spawn
 	}
 
-	[Fact]	// J53
+	[Fact]
 	public void ShotSpaceRockBreaksAndPaysPointsByItsSize()
 	{
 		Start("Space");
@@ -195,7 +195,7 @@ public class HazardTests : GameTest
 		Assert.Equal(3, Count("RockFragment(Clone)"));
 	}
 
-	[Fact]	// J55
+	[Fact]
 	public void LaserPulsesToTheBeatAndHurtsThePlayerUnderIt()
 	{
 		Start("AlienShip");
@@ -215,7 +215,7 @@ public class HazardTests : GameTest
 		Assert.False(beam.enabled);
 	}
 
-	[Fact]	// J56, J57
+	[Fact]
 	public void BossWarningPausesUntilItHasPlayedThenTheArenaLocksZoomsAndStopsTheScroll()
 	{
 		Start("Space");
@@ -234,7 +234,7 @@ public class HazardTests : GameTest
 		Assert.All(Object.FindObjectsOfType<ConstantVelocity>(), c => Assert.Equal(Vector3.zero, c.velocity));
 	}
 
-	[Fact]	// J58
+	[Fact]
 	public void AscensionDarkensAndTurnsGravityAsTheCameraClimbs()
 	{
 		Start("Ascension");
@@ -250,7 +250,7 @@ public class HazardTests : GameTest
 		Assert.Equal(0.9f, RenderSettings.ambientLight.r, 2);
 	}
 
-	[Fact]	// J59, J62
+	[Fact]
 	public void CityOpensWithEightSafeSecondsAShipThatFliesOffAndPeopleWhoDieWhenShot()
 	{
 		Start("City");
@@ -264,7 +264,7 @@ public class HazardTests : GameTest
 		Assert.Equal(1, Count("NPCDeath(Clone)"));
 	}
 
-	[Fact]	// J60, J61
+	[Fact]
 	public void SignsShowTheirTipForThePlayersInputAndTheDialogDismisses()
 	{
 		Start("TutorialNew");

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The scenes between levels (J13–J20): intro, stats, act intro, vendor, death handling, final stats and credits.
+// The scenes between levels: intro, stats, act intro, vendor, death handling, final stats and credits.
 public class InterludeTests : GameTest
 {
 	static string TextOf(string name) { return GameObject.Find(name).GetComponent<Text>().text; }

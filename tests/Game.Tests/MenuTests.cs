@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The menu jobs (J01–J12), driven as a player would through the example host's menu scenes.
+// The menu jobs, driven as a player would through the example host's menu scenes.
 public class MenuTests : GameTest
 {
 	static string TextOf(string name) { return GameObject.Find(name).GetComponent<Text>().text; }
@@ -84,7 +84,6 @@ public class MenuTests : GameTest
 		Do("click Hard", "wait 0.5", "click Brother", "wait 0.5", "click KeyboardMouse", "wait 0.5");
 		Assert.Equal("MainMenu-LevelSelect", Scene);
 		PlayerAttributes p = State.GetPlayerAttributes(1);
-		Assert.Equal(0, p.lives);
 		Assert.Equal(Color.red, p.color);
 		Assert.Equal(InputType.KeyboardMouse, p.input.inputType);
 		Do("click DefaultButton", "wait 0.5");

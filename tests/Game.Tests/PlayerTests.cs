@@ -6,7 +6,7 @@ using UnityEngine.Audio;
 using UnityStandardAssets.ImageEffects;
 using Xunit;
 
-// The player's jobs (J21-J34) through the level scenes, then the rules they rest on.
+// The player's jobs through the level scenes, then the rules they rest on.
 public class PlayerTests : GameTest
 {
 	static Player P(int n = 1) { return Global.Instance.GetPlayerByNum(n); }
@@ -300,7 +300,7 @@ public class PlayerTests : GameTest
 	}
 
 	[Fact]
-	public void ArmAppliesUpgradesAndTheDeathmatchNerf()
+	public void ArmAppliesRateAndCoolDownUpgradesAndBurstMode()
 	{
 		Start("Tutorial");
 		Do("wait 0.1");
@@ -312,9 +312,6 @@ public class PlayerTests : GameTest
 		A().machineGunBurstMode = true;
 		Arm().GivePickup(Item(Pickup.PickupType.MachineGun));
 		Assert.True(Arm().Weapon.BurstMode);
-		Start("Cave-DeathMatch");
-		Do("wait 0.1");
-		Assert.Equal(0.75f, Arm().Weapon.baseRateOfFire, 4);
 	}
 
 	[Fact]

@@ -7,7 +7,7 @@ using UnityStandardAssets.ImageEffects;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// J93–J100: music, foley, the HUD, image and cosmetic effects, the debug overlay and movie mode.
+// Music, foley, the HUD, image and cosmetic effects, the debug overlay and movie mode.
 public class PresentationTests : GameTest
 {
 	static GameObject Go(string path) { return GameObject.Find(path); }

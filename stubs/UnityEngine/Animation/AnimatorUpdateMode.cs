@@ -4,7 +4,6 @@ namespace UnityEngine
 	public enum AnimatorUpdateMode
 	{
 		Normal,
-		AnimatePhysics,
 		UnscaledTime
 	}
 }

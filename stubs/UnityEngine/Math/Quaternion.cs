@@ -43,12 +43,6 @@ namespace UnityEngine {
 			return d >= 360f ? 0f : d;
 		}
 
-		internal static Quaternion Inverse(Quaternion q) {
-			float n = q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w;
-			if (n == 0f) return identity;
-			return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
-		}
-
 		public static Quaternion operator *(Quaternion a, Quaternion b) {
 			return new Quaternion(
 				a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,

@@ -29,15 +29,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Bounds bounds
-		{
-			get
-			{
-				Vector2 c = Center, h = Half;
-				return new Bounds(new Vector3(c.x, c.y, transform.position.z), new Vector3(h.x * 2f, h.y * 2f, 0f));
-			}
-		}
-
 		public bool OverlapPoint(Vector2 point)
 		{
 			Vector2 c = Center, h = Half;

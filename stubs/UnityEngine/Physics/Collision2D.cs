@@ -3,7 +3,6 @@ namespace UnityEngine
 {
 	public class Collision2D
 	{
-		public Collider2D collider { get; internal set; }
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get; internal set; }
 		public Vector2 relativeVelocity { get; internal set; }

@@ -201,7 +201,7 @@ namespace UnityEngine
 			Rigidbody2D ob = other.destroyed ? null : other.attachedRigidbody, sb = self.destroyed ? null : self.attachedRigidbody;
 			GameObject go = ob != null ? ob.gameObject : other.gameObject;
 			Vector2 v = (ob != null ? ob.contactVelocity : Vector2.zero) - (sb != null ? sb.contactVelocity : Vector2.zero);
-			return new Collision2D { collider = other, gameObject = go, transform = go != null ? go.transform : null, relativeVelocity = v };
+			return new Collision2D { gameObject = go, transform = go != null ? go.transform : null, relativeVelocity = v };
 		}
 
 		// A message goes to the collider's object and, when the body is on another object, to the body's object too.

@@ -11,7 +11,6 @@ namespace UnityEngine
 				return null;
 			}
 		}
-		public bool orthographic { get; set; } = true;
 		public float orthographicSize { get; set; } = 5f;
 		public float aspect => (float)Screen.width / Screen.height;
 		public Vector3 ScreenToWorldPoint(Vector3 position)

@@ -7,7 +7,6 @@ namespace UnityEngine.UI
 	{
 		readonly List<UIVertex> verts = new List<UIVertex>();
 		public int currentVertCount => verts.Count;
-		public void AddVert(UIVertex v) => verts.Add(v);
 		public void GetUIVertexStream(List<UIVertex> stream) { stream.Clear(); stream.AddRange(verts); }
 		public void PopulateUIVertex(ref UIVertex vertex, int i) => vertex = verts[i];
 		public void SetUIVertex(UIVertex vertex, int i) => verts[i] = vertex;
