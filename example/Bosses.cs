@@ -28,7 +28,7 @@ public static class Bosses
 		System.Func<GameObject> build = level switch
 		{
 			"City" => Chopper, "Default" => CritterBoss, "Uphill" => TurretBoss, "Mountain" => MiniBoss,
-			"Ascension" => RocketBoss, "Desert" => DinoBoss, "AlienShipBoss" => ShipBoss, "Space" => CritterBoss2, _ => null
+			"Ascension" => RocketBoss, "Desert" => DinoBoss, "AlienShipBoss" => ShipBoss, "Space" or "SuperSecret" => CritterBoss2, _ => null
 		};
 		if (build == null) return;
 		Prefabs();
@@ -365,7 +365,7 @@ public static class Bosses
 		return go;
 	}
 
-	// J88 Space (the last level): the critter queen floats in her cage (the ceiling and far wall of the arena), lunges
+	// J88 Space (the last level) and SuperSecret: the critter queen floats in her cage (the ceiling and far wall of the arena), lunges
 	// at the player every 10 s and fires; the first time she falls below half health her extra cannons and the critter
 	// cannon join. Dead, her body parts scatter (J89), the run's achievements are set and the game goes on to Stats.
 	static GameObject CritterBoss2()

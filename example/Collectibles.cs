@@ -28,7 +28,7 @@ public static class Collectibles
 			secret.secretID = SaveGame.secretIDs[s];
 			secret.secretClip = new AudioClip { name = "secret" };
 		}
-		if (level == "Space") Trigger("SuperSecretExit", 30f, 0f, 2f, 4f).AddComponent<SuperSecretExit>();
+		if (level == "Space") Trigger("SuperSecretExit", 30f, 0f, 2f, 4f).AddComponent<SuperSecretExit>().gameObject.AddComponent<FadeToLevel>().levelName = "SuperSecret";
 	}
 
 	static GameObject Pooled(string name) { return Array.Find(UnityEngine.Object.FindObjectOfType<ObjectPool>().objectPrefabs, p => p != null && p.name == name); }

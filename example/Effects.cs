@@ -9,7 +9,7 @@ using UnityEngine.Audio;
 public static class Effects
 {
 	// Levels that end without a boss: the music object is a trigger at the end of the level that fades the music out.
-	static readonly string[] walkOutLevels = { "TutorialNew", "Tutorial", "CaveSecret", "DesertSecret", "SuperSecret" };
+	static readonly string[] walkOutLevels = { "TutorialNew", "Tutorial", "CaveSecret", "DesertSecret" };
 	const float LevelEnd = 120f;
 
 	internal static void Add(string level, Global global)

@@ -16,12 +16,12 @@ public static class Hazards
 	// Where a boss level's warning and arena trigger stand; the arena lies beyond, its wall appears 22 units back.
 	internal const float WarningX = 95f, ArenaX = 110f;
 	// Each level with a boss (chopper, critter boss, turret boss, turret mini-boss, rocket boss, dino, ship core, critter
-	// boss 2) and its arena trigger: the variants also end the auto-scroll.
+	// boss 2 in Space and SuperSecret) and its arena trigger: the variants also end the auto-scroll.
 	static readonly Dictionary<string, Type> arenas = new Dictionary<string, Type>
 	{
 		{ "City", typeof(StartBossBattle) }, { "Default", typeof(StartBossBattle) }, { "Uphill", typeof(StartBossBattle) },
 		{ "Mountain", typeof(StartBossBattle) }, { "Ascension", typeof(StartBossBattle_Ascension) }, { "Desert", typeof(StartBossBattle) },
-		{ "AlienShipBoss", typeof(StartBossBattle_AlienShip) }, { "Space", typeof(StartBossBattle_Space) },
+		{ "AlienShipBoss", typeof(StartBossBattle_AlienShip) }, { "Space", typeof(StartBossBattle_Space) }, { "SuperSecret", typeof(StartBossBattle) },
 	};
 	static readonly int enemy = LayerMask.NameToLayer("Enemy"), groundLayer = LayerMask.NameToLayer("Ground");
 	static ObjectPool pool;

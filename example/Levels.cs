@@ -2,6 +2,7 @@
 // its follower, the Global object, the player archetype, the HUD, the object pool, the respawn point and checkpoints),
 // then each level's own objects. Art and sound are blank placeholders.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -12,6 +13,8 @@ public static class Levels
 	static readonly string[] names = { "TutorialNew", "Tutorial", "City", "Default", "Uphill", "CaveSecret", "Mountain", "Ascension", "Desert", "DesertSecret", "AlienShip", "AlienShipBoss", "Space", "SuperSecret", "Challenge01", "Challenge02", "Challenge03", "Challenge05", "Cave-DeathMatch" };
 	// Levels where the players fly (Player.hasJetpack, a jetpack sprite, no gravity on the player).
 	static readonly string[] jetpackLevels = { "Ascension", "Space" };
+	// Levels that end without a boss, and the level their exit at the end leads to.
+	static readonly Dictionary<string, string> exits = new Dictionary<string, string> { { "TutorialNew", "City" }, { "CaveSecret", "Mountain" }, { "DesertSecret", "AlienShip" } };
 
 	internal static bool TryBuild(string name)
 	{
@@ -45,6 +48,7 @@ public static class Levels
 		Zone("Checkpoint", 45f, 1f, 2f, 6f).AddComponent<Checkpoint>();
 		GameObject mark = Scenes.Go("CheckpointMark", null, 90f, 0f);
 		Zone("SetCheckpoint", 85f, 1f, 2f, 6f).AddComponent<SetCheckpoint>().checkpoint = mark;
+		if (exits.TryGetValue(name, out string next)) Zone("Exit", 125f, 8f, 2f, 20f).AddComponent<FadeToLevel>().levelName = next;
 
 		global.playerArchetypeGameObject = archetype;
 		Hud();

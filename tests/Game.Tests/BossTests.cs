@@ -99,6 +99,23 @@ public class BossTests : GameTest
 	}
 
 	[Fact]
+	public void SuperSecretExitLeadsToTheLastBossWhoEndsARunBegunAtTheIntroWithFinalStats()
+	{
+		Start("Space");
+		SaveGameManager.Load();
+		SaveGame.data.unlockedLevels.AddRange(new[] { "CaveSecret", "DesertSecret" });
+		State.SetFirstLevel("Intro");
+		Do("wait 0.5");
+		Player.transform.position = GameObject.Find("SuperSecretExit").transform.position;
+		Do("wait 3.5");
+		Assert.Equal("SuperSecret", Scene);
+		Enter();
+		Shoot(Object.FindObjectOfType<Enemy_CritterBoss2>(), 100f);
+		Do("wait 8.5", "mousebutton 0 down", "wait 4", "mousebutton 0 up", "mousebutton 0 down");
+		Assert.Equal("FinalStats", Scene);
+	}
+
+	[Fact]
 	public void PhasesChangeAtHalfHealth()
 	{
 		Start("City");

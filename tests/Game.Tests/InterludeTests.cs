@@ -30,7 +30,7 @@ public class InterludeTests : GameTest
 	static void TallyAndClick() { Do("mousebutton 0 down", "wait 4", "mousebutton 0 up", "mousebutton 0 down"); }
 
 	[Fact]
-	public void IntroShowsTheChosenCloseUpAndIsSkippedToTutorialNew()
+	public void IntroShowsTheChosenCloseUpAndIsSkippedToTutorialNewWhichLeadsToCity()
 	{
 		Start("MainMenu");
 		Do("click NewGame1", "wait 0.5", "click Competition", "wait 0.5", "click Normal", "wait 0.5", "click Biker", "wait 0.5", "click KeyboardMouse", "wait 1");
@@ -38,6 +38,8 @@ public class InterludeTests : GameTest
 		Assert.Equal("Biker-closeup", Object.FindObjectOfType<IntroCutScene>().badassSprite.sprite.name);
 		Do("tap Escape", "wait 3.5");
 		Assert.Equal("TutorialNew", Scene);
+		Do("key D down", "wait 13");
+		Assert.Equal("City", Scene);
 	}
 
 	[Fact]
