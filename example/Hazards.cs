@@ -288,8 +288,13 @@ public static class Hazards
 
 	static void AlienShip()
 	{
+		// Each belt: a one-way platform above a walking player's head, its trigger reaching over its top; a rider falls off its ends.
 		for (int i = 0; i < 2; i++)
-			Box(Shown("Conveyor" + (i + 1), 19f + 9f * i, -1f, 7f, 1f), 7f, 1f, true).AddComponent<TogglePlayerCV>().targetVelocity = new Vector2(i == 0 ? -6f : 6f, 0f);
+		{
+			GameObject belt = Box(Box(Shown("Conveyor" + (i + 1), 19f + 9f * i, 2.5f, 7f, 0.5f), 7f, 0.5f, false), 7f, 1f, true);
+			belt.layer = LayerMask.NameToLayer("OnewayPlatform");
+			belt.AddComponent<TogglePlayerCV>().targetVelocity = new Vector2(i == 0 ? -6f : 6f, 0f);
+		}
 		GameObject impact = Effect("LaserImpact");
 		for (int i = 0; i < 2; i++)
 		{

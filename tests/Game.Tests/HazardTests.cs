@@ -50,16 +50,19 @@ public class HazardTests : GameTest
 	}
 
 	[Fact]	// J44
-	public void ConveyorCarriesTheGroundedPlayerUntilHeJumps()
+	public void ConveyorCarriesTheGroundedPlayerUntilHeFallsOffItsEnd()
 	{
 		Start("AlienShip");
 		Do("wait 1");
-		Put(20f);
+		Put(20f, 4.5f);
 		Do("wait 0.5");
 		Assert.Equal(new Vector2(-6f, 0f), Pl.constantVelocity);
 		Assert.True(Pl.transform.position.x < 18f);
-		Do("tap Space", "wait 0.3");
+		Do("wait 1");
+		float x = Pl.transform.position.x;
+		Do("wait 0.5");
 		Assert.Equal(Vector2.zero, Pl.constantVelocity);
+		Assert.Equal(x, Pl.transform.position.x);
 	}
 
 	[Fact]	// J45, J47, J52
