@@ -303,6 +303,7 @@ public static class Enemies
 		for (int i = 0; i < 4; i++)
 		{
 			GameObject b = Scenes.Go("DinoBall" + (i + 1), null, x + 2.5f * i, y);
+			b.tag = "Enemy";	// its own shots pass through its neck
 			b.AddComponent<SpriteRenderer>();
 			b.AddComponent<Rigidbody2D>().isKinematic = true;
 			b.AddComponent<CircleCollider2D>().radius = 0.5f;

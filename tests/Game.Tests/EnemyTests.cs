@@ -136,11 +136,14 @@ public class EnemyTests : GameTest
 	}
 
 	[Fact]
-	public void DinoHoldsItsBallsUntilItDies()
+	public void DinoShootsPastItsBallsAndHoldsThemUntilItDies()
 	{
 		Begin("Desert");
 		Enemy_Dino dino = Find<Enemy_Dino>();
 		Go(25f);
+		bool past = false;
+		for (int i = 0; i < 80 && !past; i++) { Do("wait 0.05"); past = Object.FindObjectsOfType<Projectile>().Any(p => p.transform.position.x < dino.transform.position.x - 2f); }
+		Assert.True(past);
 		Rigidbody2D ball = dino.dinoBalls[1].GetComponent<Rigidbody2D>();
 		float x = ball.transform.position.x;
 		Assert.True(x > dino.transform.position.x && x < dino.body.transform.position.x);
