@@ -175,9 +175,7 @@ public static class Levels
 		coin.clip = Clip("coin");
 		coin.dropClip = Clip("coin-drop");
 		coin.pointsDisplayPrefab = points;
-		GameObject trigger = Scenes.Go("Trigger", go.transform);
-		trigger.layer = go.layer;
-		trigger.AddComponent<CircleCollider2D>().isTrigger = true;
+		go.AddComponent<CircleCollider2D>().isTrigger = true;	// the pickup zone, on the coin's body
 		return Prefab(go);
 	}
 

@@ -17,14 +17,17 @@ public class HazardTests : GameTest
 	static float[] Angles(Projectile[] ps) { return ps.Select(p => (float)Math.Round(Mathf.Atan2(p.GetComponent<Rigidbody2D>().force.y, p.GetComponent<Rigidbody2D>().force.x) * Mathf.Rad2Deg)).ToArray(); }
 
 	[Fact]	// J42
-	public void QuicksandSlowsThePlayerUntilHeIsOutAndHoldsTheTimeBomb()
+	public void QuicksandSlowsThePlayerUntilHeIsOutAndHoldsTheTimeBombAndCoins()
 	{
 		Start("Desert");
 		Do("wait 1.5");
 		Put(25f);
+		GameObject coin = ObjectPool.instance.GetObjectForType("CoinSilver", false, new Vector3(27f, -0.5f, 0f));
 		Do("wait 0.2");
 		Assert.Equal(0.1f, Pl.movementScale);
 		Assert.True(Get<Rigidbody2D>("TimeBomb").isKinematic);
+		Assert.True(coin.GetComponent<Rigidbody2D>().isKinematic);
+		Assert.DoesNotContain("Error", Log.ToString());
 		Put(15f);
 		Do("wait 0.2");
 		Assert.Equal(1f, Pl.movementScale);
