@@ -1,5 +1,5 @@
 // Each level's mechanics and hazards (part of the level scenes in Levels.cs): the tutorial's signs and info dialog;
-// City's opening, its cut-scene ship and its people; a mine cart, a spike pit and a bat-egg nest in the cave; crumbling
+// City's cut-scene ship and its people; a mine cart, a spike pit and a bat-egg nest in the cave; crumbling
 // ledges, falling rockets, a cannon tower and a grenade launcher on the Mountain; Ascension's light and gravity and its
 // homing rockets; quicksand, a cactus and a time bomb in the deserts; conveyors, beat-synced lasers, rockets and the
 // rocket storage on the AlienShip; space rocks; auto-scrolling backdrops; the music sync every level's lasers follow;
@@ -190,7 +190,6 @@ public static class Hazards
 
 	static void City()
 	{
-		Scenes.Go("City").AddComponent<City>();
 		GameObject ship = Shown("CutSceneShip", -6f, 8f, 8f, 3f);
 		ConstantVelocity cv = ship.AddComponent<ConstantVelocity>();
 		cv.velocity = new Vector3(9f, 2f, 0f);

@@ -19,6 +19,7 @@ public static class Levels
 	internal static bool TryBuild(string name)
 	{
 		if (Array.IndexOf(names, name) < 0) return false;
+		if (name == "City") Scenes.Go("City").AddComponent<City>();	// first: its Start resets the players' records before Global's hands them out
 		Global global = Scenes.Basics(false);
 		Camera cam = Camera.main;
 		cam.orthographicSize = 12f;

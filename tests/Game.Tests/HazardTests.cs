@@ -257,7 +257,7 @@ public class HazardTests : GameTest
 	}
 
 	[Fact]	// J59, J62
-	public void CityOpensWithEightSafeSecondsAShipThatFliesOffAndPeopleWhoDieWhenShot()
+	public void CityOpensWithEightSafeSecondsAndFreshRecordsAShipThatFliesOffAndPeopleWhoDieWhenShot()
 	{
 		Start("City");
 		Do("wait 3");
@@ -268,6 +268,7 @@ public class HazardTests : GameTest
 		Do("mouse 100 330", "mousebutton 0 down", "wait 1");
 		Assert.Null(GameObject.Find("Civilian1"));
 		Assert.Equal(1, Count("NPCDeath(Clone)"));
+		Assert.Equal(3, Pl.Attributes.lives);	// reset from the debug slot's 99, and kept through the shots
 	}
 
 	[Fact]	// J60, J61
