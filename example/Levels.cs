@@ -48,7 +48,7 @@ public static class Levels
 		respawn.AddComponent<PlayerSpawn>().icon = icon;
 		Zone("Checkpoint", 45f, 1f, 2f, 6f).AddComponent<Checkpoint>();
 		GameObject mark = Scenes.Go("CheckpointMark", null, 90f, 0f);
-		Zone("SetCheckpoint", 85f, 1f, 2f, 6f).AddComponent<SetCheckpoint>().checkpoint = mark;
+		Zone("SetCheckpoint", 85f, 8f, 2f, 20f).AddComponent<SetCheckpoint>().checkpoint = mark;
 		if (exits.TryGetValue(name, out string next)) Zone("Exit", 125f, 8f, 2f, 20f).AddComponent<FadeToLevel>().levelName = next;
 
 		global.playerArchetypeGameObject = archetype;

@@ -201,7 +201,8 @@ public class PlayerTests : GameTest
 		Transform respawn = GameObject.FindGameObjectWithTag("Respawn").transform;
 		Do("key D down", "wait 0.3", "tap Space", "wait 2.3");
 		Assert.InRange(respawn.position.x, 43f, 47f);
-		Do("wait 2");
+		P().transform.position = new Vector3(76f, 0f, 0f);
+		Do("key Space down", "wait 0.5", "key Space up", "wait 1");	// a full jump over the zone before the arena
 		Assert.Equal(90f, respawn.position.x);
 	}
 
