@@ -1,5 +1,5 @@
 // Each level's mechanics and hazards (part of the level scenes in Levels.cs): the tutorial's signs and info dialog;
-// City's opening, its cut-scene ship and its people; a mine cart, a spike pit and a bat-egg nest in the cave; crumbling
+// City's cut-scene ship and its people; a mine cart, a spike pit and a bat-egg nest in the cave; crumbling
 // ledges, falling rockets, a cannon tower and a grenade launcher on the Mountain; Ascension's light and gravity and its
 // homing rockets; quicksand, a cactus and a time bomb in the deserts; conveyors, beat-synced lasers, rockets and the
 // rocket storage on the AlienShip; space rocks; auto-scrolling backdrops; the music sync every level's lasers follow;
@@ -16,12 +16,12 @@ public static class Hazards
 	// Where a boss level's warning and arena trigger stand; the arena lies beyond, its wall appears 22 units back.
 	internal const float WarningX = 95f, ArenaX = 110f;
 	// Each level with a boss (chopper, critter boss, turret boss, turret mini-boss, rocket boss, dino, ship core, critter
-	// boss 2) and its arena trigger: the variants also end the auto-scroll.
+	// boss 2 in Space and SuperSecret) and its arena trigger: the variants also end the auto-scroll.
 	static readonly Dictionary<string, Type> arenas = new Dictionary<string, Type>
 	{
 		{ "City", typeof(StartBossBattle) }, { "Default", typeof(StartBossBattle) }, { "Uphill", typeof(StartBossBattle) },
 		{ "Mountain", typeof(StartBossBattle) }, { "Ascension", typeof(StartBossBattle_Ascension) }, { "Desert", typeof(StartBossBattle) },
-		{ "AlienShipBoss", typeof(StartBossBattle_AlienShip) }, { "Space", typeof(StartBossBattle_Space) },
+		{ "AlienShipBoss", typeof(StartBossBattle_AlienShip) }, { "Space", typeof(StartBossBattle_Space) }, { "SuperSecret", typeof(StartBossBattle) },
 	};
 	static readonly int enemy = LayerMask.NameToLayer("Enemy"), groundLayer = LayerMask.NameToLayer("Ground");
 	static ObjectPool pool;
@@ -190,7 +190,6 @@ public static class Hazards
 
 	static void City()
 	{
-		Scenes.Go("City").AddComponent<City>();
 		GameObject ship = Shown("CutSceneShip", -6f, 8f, 8f, 3f);
 		ConstantVelocity cv = ship.AddComponent<ConstantVelocity>();
 		cv.velocity = new Vector3(9f, 2f, 0f);
@@ -288,8 +287,13 @@ public static class Hazards
 
 	static void AlienShip()
 	{
+		// Each belt: a one-way platform above a walking player's head, its trigger reaching over its top; a rider falls off its ends.
 		for (int i = 0; i < 2; i++)
-			Box(Shown("Conveyor" + (i + 1), 19f + 9f * i, -1f, 7f, 1f), 7f, 1f, true).AddComponent<TogglePlayerCV>().targetVelocity = new Vector2(i == 0 ? -6f : 6f, 0f);
+		{
+			GameObject belt = Box(Box(Shown("Conveyor" + (i + 1), 19f + 9f * i, 2.5f, 7f, 0.5f), 7f, 0.5f, false), 7f, 1f, true);
+			belt.layer = LayerMask.NameToLayer("OnewayPlatform");
+			belt.AddComponent<TogglePlayerCV>().targetVelocity = new Vector2(i == 0 ? -6f : 6f, 0f);
+		}
 		GameObject impact = Effect("LaserImpact");
 		for (int i = 0; i < 2; i++)
 		{

@@ -17,14 +17,17 @@ public class HazardTests : GameTest
 	static float[] Angles(Projectile[] ps) { return ps.Select(p => (float)Math.Round(Mathf.Atan2(p.GetComponent<Rigidbody2D>().force.y, p.GetComponent<Rigidbody2D>().force.x) * Mathf.Rad2Deg)).ToArray(); }
 
 	[Fact]
-	public void QuicksandSlowsThePlayerUntilHeIsOutAndHoldsTheTimeBomb()
+	public void QuicksandSlowsThePlayerUntilHeIsOutAndHoldsTheTimeBombAndCoins()
 	{
 		Start("Desert");
 		Do("wait 1.5");
 		Put(25f);
+		GameObject coin = ObjectPool.instance.GetObjectForType("CoinSilver", false, new Vector3(27f, -0.5f, 0f));
 		Do("wait 0.2");
 		Assert.Equal(0.1f, Pl.movementScale);
 		Assert.True(Get<Rigidbody2D>("TimeBomb").isKinematic);
+		Assert.True(coin.GetComponent<Rigidbody2D>().isKinematic);
+		Assert.DoesNotContain("Error", Log.ToString());
 		Put(15f);
 		Do("wait 0.2");
 		Assert.Equal(1f, Pl.movementScale);
@@ -50,16 +53,19 @@ public class HazardTests : GameTest
 	}
 
 	[Fact]
-	public void ConveyorCarriesTheGroundedPlayerUntilHeJumps()
+	public void ConveyorCarriesTheGroundedPlayerUntilHeFallsOffItsEnd()
 	{
 		Start("AlienShip");
 		Do("wait 1");
-		Put(20f);
+		Put(20f, 4.5f);
 		Do("wait 0.5");
 		Assert.Equal(new Vector2(-6f, 0f), Pl.constantVelocity);
 		Assert.True(Pl.transform.position.x < 18f);
-		Do("tap Space", "wait 0.3");
+		Do("wait 1");
+		float x = Pl.transform.position.x;
+		Do("wait 0.5");
 		Assert.Equal(Vector2.zero, Pl.constantVelocity);
+		Assert.Equal(x, Pl.transform.position.x);
 	}
 
 	[Fact]
@@ -251,7 +257,7 @@ public class HazardTests : GameTest
 	}
 
 	[Fact]
-	public void CityOpensWithEightSafeSecondsAShipThatFliesOffAndPeopleWhoDieWhenShot()
+	public void CityOpensWithEightSafeSecondsAndFreshRecordsAShipThatFliesOffAndPeopleWhoDieWhenShot()
 	{
 		Start("City");
 		Do("wait 3");
@@ -262,6 +268,7 @@ public class HazardTests : GameTest
 		Do("mouse 100 330", "mousebutton 0 down", "wait 1");
 		Assert.Null(GameObject.Find("Civilian1"));
 		Assert.Equal(1, Count("NPCDeath(Clone)"));
+		Assert.Equal(3, Pl.Attributes.lives);	// reset from the debug slot's 99, and kept through the shots
 	}
 
 	[Fact]
