@@ -1,9 +1,9 @@
 // Each level's boss (part of the level scenes in Levels.cs): the game's boss scripts with the children, cannons and
 // fields they read, in the arena right of the arena trigger (StartBossBattle, placed by Hazards.cs; the camera locks
-// there), which is pointed at the boss and the HUD; a level whose trigger is missing gets one here. Parts that are
-// enemies of their own (the critter boss's head, the mini-boss's switch) come with their boss. Lasers pulse to the
-// Global's music sync (Hazards.cs). Every boss is built inactive and switched on once its fields are set, as a scene
-// object wakes with its fields loaded. Art and sound are blank placeholders.
+// there), which is pointed at the boss and the HUD. Parts that are enemies of their own (the critter boss's head, the
+// mini-boss's switch) come with their boss. Lasers pulse to the Global's music sync (Hazards.cs). Every boss is built
+// inactive and switched on once its fields are set, as a scene object wakes with its fields loaded. Art and sound are
+// blank placeholders.
 using System.Collections.Generic;
 using UnityEngine;
 using static Scenes;
@@ -34,21 +34,11 @@ public static class Bosses
 		Prefabs();
 		GameObject boss = build();
 		boss.SetActive(true);
-		if (!trigger) Trigger();
 		foreach (StartBossBattle s in Object.FindObjectsOfType<StartBossBattle>())
 		{
 			if (!s.boss) s.boss = boss;
 			if (!s.hudRenderer) s.hudRenderer = hud;
 		}
-	}
-
-	// The arena trigger where Hazards.cs placed none (the Mountain's mini-boss): as theirs, where the camera then locks,
-	// with the last checkpoint (x=90) inside the view; only as high as a player, so shots fly over it.
-	static void Trigger()
-	{
-		GameObject go = Scenes.Go("StartBossBattle", null, ax, 1f);
-		Box(go, 2f, 6f);
-		go.AddComponent<StartBossBattle>().target = Scenes.Go("ArenaCenter", null, ax, 6f).transform;
 	}
 
 	static Sprite Art(string name, float w, float h) { return new Sprite { name = name, size = new Vector2(w, h) }; }
@@ -172,8 +162,8 @@ public static class Bosses
 		return l;
 	}
 
-	// J81 City: the chopper waits off screen right; revealed, it crosses once in the dark, then each pass it turns
-	// lit and shootable (collider, damage trigger, glow, light) and fires. Its wreck burns as it falls (J89).
+	// City: the chopper waits off screen right; revealed, it crosses once in the dark, then each pass it turns
+	// lit and shootable (collider, damage trigger, glow, light) and fires. Its wreck burns as it falls.
 	static GameObject Chopper()
 	{
 		Enemy_ChopperBoss e = Boss<Enemy_ChopperBoss>("ChopperBoss", ax + 34f, 14f, 8f, 3f, false, false);
@@ -207,8 +197,8 @@ public static class Bosses
 		return e.gameObject;
 	}
 
-	// J82 Default (forest): the critter boss fades in, then loops home (spawning critters) → volleys → along its path →
-	// volleys, while the shielded cannon rig above the arena fires. Its head (J79) can be shot off on its own.
+	// Default (forest): the critter boss fades in, then loops home (spawning critters) → volleys → along its path →
+	// volleys, while the shielded cannon rig above the arena fires. Its head can be shot off on its own.
 	static GameObject CritterBoss()
 	{
 		Enemy_CritterBoss e = Boss<Enemy_CritterBoss>("CritterBoss", ax + 12f, 9f, 5f, 4f, false);
@@ -242,7 +232,7 @@ public static class Bosses
 		return e.gameObject;
 	}
 
-	// J83 Uphill (cave): the turret boss aims at the player (its up axis, where its cannons point) and alternates a
+	// Uphill (cave): the turret boss aims at the player (its up axis, where its cannons point) and alternates a
 	// regular phase (grenades too below half health) with a spinning spray; a player still on the pistol then gets a
 	// machine gun shot out to him.
 	static GameObject TurretBoss()
@@ -270,8 +260,8 @@ public static class Bosses
 		return e.gameObject;
 	}
 
-	// J84 Mountain: the mini-boss (the level's only boss; it ends nothing) lobs grenades, faster as it weakens. Its
-	// shield drops for 5 s while its switch (J80) on the floor behind it is shot; dead, it gives the camera back to the
+	// Mountain: the mini-boss (the level's only boss; it ends nothing) lobs grenades, faster as it weakens. Its
+	// shield drops for 5 s while its switch on the floor behind it is shot; dead, it gives the camera back to the
 	// player (its cameraTarget), who goes on through the level.
 	static GameObject MiniBoss()
 	{
@@ -295,7 +285,7 @@ public static class Bosses
 		return e.gameObject;
 	}
 
-	// J85 Ascension: the rocket dives through the arena; at each exit it flips, re-enters at another x and fires its
+	// Ascension: the rocket dives through the arena; at each exit it flips, re-enters at another x and fires its
 	// cannons, adding missiles (and its open sprite) below half health, faster as it weakens.
 	static GameObject RocketBoss()
 	{
@@ -310,7 +300,7 @@ public static class Bosses
 		return e.gameObject;
 	}
 
-	// J86 Desert: the serpent's head charges while it growls, bobs, faces and shoots the player (more shots as it
+	// Desert: the serpent's head charges while it growls, bobs, faces and shoots the player (more shots as it
 	// weakens); below half health the cannons on its body join in. Dead, the balls of its neck fall.
 	static GameObject DinoBoss()
 	{
@@ -336,7 +326,7 @@ public static class Bosses
 		return e.gameObject;
 	}
 
-	// J87 AlienShipBoss: the ship's core is not hit itself; its health is its turrets'. Revealed, the turrets and their
+	// AlienShipBoss: the ship's core is not hit itself; its health is its turrets'. Revealed, the turrets and their
 	// cannons wake, two pulsing lasers sweep round (reversing on a loop), and the boss bar shows.
 	static GameObject ShipBoss()
 	{
@@ -367,9 +357,10 @@ public static class Bosses
 		return go;
 	}
 
-	// J88 Space (the last level) and SuperSecret: the critter queen floats in her cage (the ceiling and far wall of the arena), lunges
-	// at the player every 10 s and fires; the first time she falls below half health her extra cannons and the critter
-	// cannon join. Dead, her body parts scatter (J89), the run's achievements are set and the game goes on to Stats.
+	// Space (the last level) and SuperSecret: the critter queen floats in her cage (the ceiling and far wall of the
+	// arena), lunges at the player every 10 s and fires; the first time she falls below half health her extra cannons
+	// and the critter cannon join. Dead, her body parts scatter, the run's achievements are set and the game goes on to
+	// Stats.
 	static GameObject CritterBoss2()
 	{
 		Enemy_CritterBoss2 e = Boss<Enemy_CritterBoss2>("CritterBoss2", ax + 10f, 8f, 5f, 5f);

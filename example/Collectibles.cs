@@ -1,6 +1,6 @@
 // Each level's coins, crates, secrets, the super-secret exit and challenge finish lines (part of the level scenes in
 // Levels.cs): a row of coins near the start (they blink and vanish after 8 s, as every coin does), a crate holding
-// coins, a secret by the left wall. The AlienShip's rocket storage (J39) is placed with its hazards (Hazards.cs).
+// coins, a secret by the left wall. The AlienShip's rocket storage is placed with its hazards (Hazards.cs).
 using System;
 using UnityEngine;
 using static Scenes;

@@ -365,7 +365,6 @@ public static class Hazards
 		GameObject post = Scenes.Go("ArenaBounds", null, ArenaX, 0f);
 		post.SetActive(false);
 		StartBossBattle s = (StartBossBattle)Zone("StartBossBattle", ArenaX, 8f, 2f, 20f).AddComponent(type);
-		s.target = s.transform;	// what Awake would set: the camera locks on the trigger (Bosses.cs puts the arena there)
 		s.hudRenderer = UnityEngine.Object.FindObjectOfType<HUDRenderer>();
 		s.activateGameObject = wall;
 		s.cameraEndScale = 1.25f;

@@ -131,7 +131,6 @@ public static class Interludes
 	// A trigger standing on the ground (its top at y = -1.5).
 	static GameObject Trigger(string name, float x, float width, float height) { return Zone(name, x, -1.5f + height / 2f, width, height); }
 
-	// The pool with the prefabs Global.Start makes sure of; the player's three shots fly, the others are blanks here.
 	static void GameOver()
 	{
 		Basics(true);
