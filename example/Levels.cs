@@ -78,14 +78,14 @@ public static class Levels
 	}
 
 	// The project's physics settings (its layer collision matrix, an engine setting): shots fly on their own layer,
-	// which passes through other shots, pickups and the trigger zones that only watch for players.
+	// which passes through other shots, pickups, one-way platforms and the trigger zones that only watch for players.
 	static readonly Type[] zones = { typeof(Checkpoint), typeof(SetCheckpoint), typeof(Tooltip), typeof(StartBossBattle), typeof(BossWarning),
 		typeof(RocketLaunch), typeof(MusicLooper), typeof(FadeOutMusic), typeof(FadeToLevel), typeof(Secret), typeof(ChallengeFinish),
 		typeof(CannonTrigger), typeof(TogglePlayerCV), typeof(Quicksand), typeof(VendorItem), typeof(UpgradesDisplay) };
 	internal static void PhysicsSettings()
 	{
 		int shots = LayerMask.NameToLayer("Projectiles"), zone = LayerMask.NameToLayer("Ignore Raycast");
-		foreach (int layer in new[] { shots, zone, LayerMask.NameToLayer("Pickups") }) Physics2D.IgnoreLayerCollision(shots, layer);
+		foreach (int layer in new[] { shots, zone, LayerMask.NameToLayer("Pickups"), LayerMask.NameToLayer("OnewayPlatform") }) Physics2D.IgnoreLayerCollision(shots, layer);
 		foreach (GameObject go in Engine.AllObjects())
 			if (go.GetComponent<Projectile>() != null) go.layer = shots;
 			else if (go.GetComponent<Collider2D>() is Collider2D c && c.isTrigger && zones.Any(t => go.GetComponent(t) != null)) go.layer = zone;

@@ -43,7 +43,7 @@ public class HazardTests : GameTest
 		Assert.True(Get<Collider2D>("Crumble2").enabled);
 		Assert.Equal(0, Count("Rubble(Clone)"));
 		Put(30f, 5f);	// lands on Crumble1
-		Do("wait 1.4");
+		Do("wait 1.5");	// the cannon tower's shot flies through the ledges and knocks him up as he falls
 		Assert.Equal(1, Count("Rubble(Clone)"));
 		Assert.False(Get<Collider2D>("Crumble1").enabled);
 		Assert.True(Pl.transform.position.y < 2f);

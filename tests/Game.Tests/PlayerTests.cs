@@ -104,6 +104,8 @@ public class PlayerTests : GameTest
 		Vector2 v = GameObject.Find("Shot").GetComponent<Rigidbody2D>().velocity;
 		Assert.True(v.y > 2f * v.x && v.x > 0f);
 		Assert.InRange(v.magnitude, 43.5f, 44f);
+		Do("wait 0.5", "mouse 1280 540", "mousebutton 0 down", "wait 0.05", "mousebutton 0 up", "wait 0.5");
+		Assert.Equal(0f, A().levelStats.enemiesHit);	// the last shot flew through Platform1
 	}
 
 	[Fact]
