@@ -128,7 +128,6 @@ public static class Levels
 		s.SetPlayerAttributes(1, a);
 	}
 
-
 	static GameObject Block(string name, int layer, float x, float y, float w, float h)
 	{
 		GameObject go = Scenes.Go(name, null, x, y);
