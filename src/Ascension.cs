@@ -20,9 +20,8 @@ public class Ascension : MonoBehaviour {
 		initialValue = RenderSettings.ambientLight.r;
 		initialGravity = Physics2D.gravity.y;	// We'll presume it's on the y-axis
 
-		// This is the distance between the two heights, not a height. With the defaults, -780 -
-		// -315 gives -465, which lies between startY and endY.
-		midPoint = startY - endY;
+		// The height halfway between startY and endY.
+		midPoint = (startY + endY) / 2f;
 	}
 	
 	// Update is called once per frame

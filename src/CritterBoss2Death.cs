@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Scatters the six body parts once when spawned: each gets a fixed push and a random spin in
+/// Scatters the six body parts once when spawned: each gets a push of force and a random spin in
 /// [torqueMin, torqueMax].
 /// </summary>
 public class CritterBoss2Death : MonoBehaviour {
@@ -18,13 +18,12 @@ public class CritterBoss2Death : MonoBehaviour {
 	public float torqueMax = 360f;
 
 	void Start () {
-		// The hard-coded 10 is used here, not the force field, so changing force has no effect.
-		leftLeg.AddForce((Vector2.left + Vector2.down) * 10);
-		rightLeg.AddForce((Vector2.right+ Vector2.down) * 10);
-		leftArm.AddForce((Vector2.left + Vector2.up) * 10);
-		rightArm.AddForce((Vector2.right+ Vector2.up) * 10);
-		head.AddForce((Vector2.up) * 10);
-		torso.AddForce((Vector2.down) * 10);
+		leftLeg.AddForce((Vector2.left + Vector2.down) * force);
+		rightLeg.AddForce((Vector2.right+ Vector2.down) * force);
+		leftArm.AddForce((Vector2.left + Vector2.up) * force);
+		rightArm.AddForce((Vector2.right+ Vector2.up) * force);
+		head.AddForce((Vector2.up) * force);
+		torso.AddForce((Vector2.down) * force);
 
 		leftLeg.AddTorque(Random.Range(torqueMin, torqueMax));
 		rightLeg.AddTorque(Random.Range(torqueMin, torqueMax));

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 
-[RequireComponent(typeof(AudioClip))]
+[RequireComponent(typeof(AudioSource))]
 [RequireComponent(typeof(BoxCollider2D))]
 [RequireComponent(typeof(SpriteRenderer))]
 public class Crumble : MonoBehaviour
@@ -63,12 +63,15 @@ public class Crumble : MonoBehaviour
 	}
 
     /// <summary>
-    /// Leaving the screen after triggering starts an extra Respawn, so the platform can reset while
-    /// it is off screen.
+    /// Leaving the screen after triggering restarts the respawn in place of the crumble's own, so
+    /// the platform can reset while it is off screen.
     /// </summary>
     void OnBecameInvisible()
     {
-        if (triggered && gameObject.activeInHierarchy)
+        if (triggered && respawn && gameObject.activeInHierarchy)
+        {
+            StopAllCoroutines();
             StartCoroutine(Respawn());
+        }
     }
 }

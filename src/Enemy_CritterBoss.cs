@@ -150,11 +150,11 @@ public class Enemy_CritterBoss : Enemy_Base {
 	}
 	
 	/// <summary>
-	/// iTween fades to alpha 255 and then calls StartBattle by name.
+	/// iTween fades to full alpha and then calls StartBattle by name.
 	/// </summary>
 	void Reveal() {
 		Hashtable args = new Hashtable();
-		args.Add("alpha", 255f);
+		args.Add("alpha", 1f);
 		args.Add("time", 1f);
 		args.Add("includechildren", false);
 		args.Add("oncomplete", "StartBattle");

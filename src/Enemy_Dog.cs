@@ -1,6 +1,6 @@
 using UnityEngine;
 
-[RequireComponent(typeof(CharacterController2D), typeof(Animator), typeof(AudioClip))]
+[RequireComponent(typeof(CharacterController2D), typeof(Animator), typeof(AudioSource))]
 public class Enemy_Dog : Enemy_Base
 {
     /// <summary>

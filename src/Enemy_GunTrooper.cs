@@ -185,11 +185,12 @@ public class Enemy_GunTrooper : Enemy_Base {
 				ApplyDirectionChange();
 			} else {
 				// Check to see if we're crashing into a wall, if so status quo
+				Vector2 ahead = facingDir == facing.Right ? Vector2.right : Vector2.left;
 				groundHit = Physics2D.Linecast( (Vector2)groundCheck.position,
-												(Vector2)transform.position + Vector2.left*1f,
+												(Vector2)transform.position + ahead*1f,
 												layerMask );
 				RaycastHit2D wallHit = Physics2D.Linecast( (Vector2)groundCheck.position + Vector2.up*4,
-														   (Vector2)groundCheck.position + Vector2.left*1f + Vector2.up*4f,
+														   (Vector2)groundCheck.position + ahead*1f + Vector2.up*4f,
 														   layerMask );
 				if ( groundHit.collider || wallHit.collider ) {
 					if ( facingDir == facing.Right ) {

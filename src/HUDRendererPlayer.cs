@@ -67,7 +67,7 @@ public class HUDRendererPlayer : MonoBehaviour
                 {
                     // Health is shown as health times 25, limited to 1-100%; 2.0 health reads 50%
                     // and 0.01 still reads 1%.
-                    health.text = Mathf.Clamp(1, (int)(((player.Attributes.health * 100)) / 4), 100).ToString() + "%";
+                    health.text = Mathf.Clamp((int)(((player.Attributes.health * 100)) / 4), 1, 100).ToString() + "%";
                 }
             }
 

@@ -27,9 +27,11 @@ public class HomingRocket : Rocket
 	public void OnEnable()
 	{
 		// A pooled rocket may be re-enabled with coroutines from its previous flight still
-		// running; stopping them keeps old timers from exploding or retargeting it.
+		// running; stopping them and dropping the old target keeps old timers from exploding or
+		// retargeting it.
 		StopAllCoroutines();
 		launched = false;
+		target = null;
 		if (launchOnStart)
 		{
 			Launch();

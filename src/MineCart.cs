@@ -32,7 +32,7 @@ public class MineCart : MonoBehaviour
 
         // we can only jump whilst grounded
         if (Input.GetButtonDown("Jump") && _controller.isGrounded)
-            velocity.y = Mathf.Sqrt(2f * jumpHeight * jumpVel);
+            velocity.y = Mathf.Sqrt(2f * jumpHeight * -gravity);
 
         // Gravity is applied every frame, including on the frame of a jump.
         velocity.y += gravity * Time.deltaTime;

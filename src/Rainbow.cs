@@ -24,8 +24,9 @@ public class Rainbow : MonoBehaviour {
             Color c = ((SpriteRenderer)GetComponent<Renderer>()).color;
             if (flash) {
                 c = Color.red;
-                // cycleStep is a whole number, so alpha alternates between 0 and 1 on each tick.
-                c.a = cycleStep % 2;
+                // The whole part of cycleStep goes up by one each tick, so alpha alternates between
+                // 0 and 1.
+                c.a = (int)cycleStep % 2;
             } else {
                 // Three sine waves a third of a turn apart; adding 0.5 moves each channel to the
                 // range -0.5 to 1.5, which is then clamped when drawn.

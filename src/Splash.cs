@@ -21,13 +21,14 @@ public class Splash : MonoBehaviour {
 	IEnumerator LoadMainMenuDelayed() {
 		yield return new WaitForSeconds(5f);
 
-		Global.Instance.FadeToLevel(nextScene, 0f);
+		// A fade that a press has already started is not started again.
+		if (!Global.Instance.Transitioning)
+			Global.Instance.FadeToLevel(nextScene, 0f);
 	}
 	
 	// Update is called once per frame
 	void Update () {
-		// Stops input during a fade so a press can't restart it. The delayed load does not check
-		// this flag.
+		// Stops input during a fade so a press can't restart it.
 		if (Global.Instance.Transitioning)
 			return;
 

@@ -2,7 +2,7 @@ using System.Collections;
 using UnityEngine;
 
 
-[RequireComponent(typeof(BatEgg), typeof(AudioClip))]
+[RequireComponent(typeof(BatEgg), typeof(AudioSource))]
 public class TimeBomb : MonoBehaviour
 {
     public bool activateOnStart;

@@ -246,7 +246,7 @@ public class HazardTests : GameTest
 		Start("Ascension");
 		Do("wait 1");
 		Assert.Equal(-9.81f, Physics2D.gravity.y, 2);
-		Put(5f, 24f);	// the midpoint: no gravity, darkest
+		Put(5f, 18f);	// the midpoint: no gravity, darkest
 		Do("wait 3");
 		Assert.Equal(0f, Physics2D.gravity.y, 2);
 		Assert.Equal(0.2f, RenderSettings.ambientLight.r, 2);
