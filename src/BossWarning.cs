@@ -22,10 +22,25 @@ public class BossWarning : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Drops the warning: a later entry shows none, and a system pause of a warning that is playing
+    /// gives way to the player's pause, which the player can lift.
+    /// </summary>
     private void OnDeviceDetached(InputDevice device)
     {
+        triggered = true;
+        StopAllCoroutines();
+        if (Global.Instance.Paused && Global.Instance.PauseSource == Global.PauseSourceEnum.System)
+        {
+            Global.Instance.Unpause();
+        }
         Global.Instance.Pause();
         Destroy(warningAnimator.gameObject);
+    }
+
+    private void OnDestroy()
+    {
+        InputManager.OnDeviceDetached -= OnDeviceDetached;
     }
 
     /// <summary>

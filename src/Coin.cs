@@ -81,7 +81,7 @@ public class Coin : MonoBehaviour
 			// Halves the prefab's font size for this popup only.
 			textMesh.fontSize /= 2;
             AudioHelper.PlayClipAt(clip, transform.position, 0.05f);
-			Destroy(gameObject);
+			Destroy();
 		}
     }
 

@@ -73,9 +73,11 @@ public class Enemy_Base : SpriteBase
     public void OnDisable()
     {
         // Stopping all coroutines cuts off any flash in progress, so the reference is cleared to
-        // keep the next hit from stopping a coroutine that is no longer running.
+        // keep the next hit from stopping a coroutine that is no longer running, and the
+        // invincibility the flash would have ended ends here.
         StopAllCoroutines();
         damageCoroutine = null;
+        invincible = false;
     }
 
 	public void Start () 
@@ -163,9 +165,9 @@ public class Enemy_Base : SpriteBase
                 return;
             }
 
-			Player p = proj.sourceGameObject.GetComponent<Player> ();
+			Player p = proj.sourceGameObject != null ? proj.sourceGameObject.GetComponent<Player> () : null;
 			// Shots from a player whose lives have fallen below zero do no damage.
-			if (p.Attributes.lives < 0)
+			if (p != null && p.Attributes.lives < 0)
             {
                 if (Debug.isDebugBuild) Debug.Log("Dead player hit enemy");
 				return;
@@ -197,6 +199,8 @@ public class Enemy_Base : SpriteBase
                     }
                 }
 
+                // An invincibleOnHit enemy ignores hits until the flash ends.
+                invincible = invincibleOnHit;
                 // A new hit restarts the flash from full red instead of running two flashes at
                 // once.
                 if (damageCoroutine != null) StopCoroutine(damageCoroutine);

@@ -31,6 +31,7 @@ public class Enemy_ChopperBoss : Enemy_Base {
     /// position.
     /// </summary>
     void Awake() {
+        base.Awake();
         startingPos = this.transform.position;
     }
     public void Start() {

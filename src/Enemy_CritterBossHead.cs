@@ -18,8 +18,8 @@ public class Enemy_CritterBossHead : MonoBehaviour
 
 
     /// <summary>
-    /// Unlike the base version, each pass updates the colour first and checks the time after
-    /// waiting, and invincibility is not touched.
+    /// Unlike the base version, each pass updates the colour before it checks the time, and
+    /// invincibility is not touched.
     /// </summary>
     IEnumerator DamageEffect()
     {
@@ -41,12 +41,12 @@ public class Enemy_CritterBossHead : MonoBehaviour
                 }
             }
 
-            yield return new WaitForSeconds(0.1f);
-
             if (Time.timeSinceLevelLoad > startTime + damageEffectTime)
             {
                 effectActive = false;
             }
+
+            yield return new WaitForSeconds(0.1f);
         }
 
         damageCoroutine = null;

@@ -36,6 +36,7 @@ public class Enemy_RocketBoss : Enemy_Base
 
 	void Awake()
 	{
+		base.Awake();
 		direction = new Vector2(0, -1);
 	}
 

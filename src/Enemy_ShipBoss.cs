@@ -11,7 +11,7 @@ public class Enemy_ShipBoss : MonoBehaviour
 	public Laser[] lasers;
 	public ConstantRotation laserRotation;
 	public HUDRenderer hudRenderer;
-	private float speedMultiplier;
+	private float speedMultiplier = 1f;
 	private float startingHealth, startingLaserRotation;
 
 	private bool triggered;
@@ -80,10 +80,10 @@ public class Enemy_ShipBoss : MonoBehaviour
 			}
 		}
 
-		// This is checked every frame while triggered, so the save and level fade run again on
-		// each frame after health hits zero.
+		// The end runs once: it clears triggered, so later frames stop above.
 		if(health <= 0)
 		{
+			triggered = false;
 			Global.Instance.FadeOutMusic();
 
 			foreach(Laser l in lasers) l.gameObject.SetActive(false);

@@ -14,9 +14,9 @@ public class Enemy_TurretMiniBoss : Enemy_Turret
 		health = startingHealth;
 		base.Start();
 		startingHealth = health;
-		// Zero targeting speed keeps the turret from tracking the player. Only the grenade cannon
-		// and the optional movement act.
-		targetingSpeed = 0;
+		// Locking the turret keeps it from tracking the player. Only the grenade cannon and the
+		// optional movement act.
+		locked = true;
 	}
 
 	void Update()

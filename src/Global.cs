@@ -444,6 +444,14 @@ public class Global : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// The detach handler goes with this scene's Global, so it never pauses a later scene.
+	/// </summary>
+	void OnDestroy()
+	{
+		InputManager.OnDeviceDetached -= OnDeviceDetached;
+	}
+
 
 	/// <summary>
 	/// The parameterless Pause is a no-op on the ActIntro scene and always counts as a user pause.
@@ -532,13 +540,13 @@ public class Global : MonoBehaviour
 
 	/// <summary>
 	/// Checked once per second, so a fade starts up to a second after the last player dies. It
-	/// keeps looping while the fade runs.
+	/// keeps looping while the fade runs, but starts no second fade.
 	/// </summary>
 	private IEnumerator LivingPlayerCheck() {
 
 		while(true) {
 			
-			if (StateManager.Instance.GetLivingPlayerCount () == 0) {
+			if (StateManager.Instance.GetLivingPlayerCount () == 0 && !this.transitioning) {
 				if (StateManager.Instance.GameMode == StateManager.GameModeEnum.Competition) {
 					FadeToLevel("GameOver", 2f);
 				} else {

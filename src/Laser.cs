@@ -18,6 +18,7 @@ public class Laser : MonoBehaviour {
 	
 	private bool paused = false;
     private float lastGroundHit = 0.0f;
+	private MusicSync musicSync;
 
 	/// <summary>
 	/// Does nothing until a beat past initialDelay. After that, with frequency 2 the cycle is 4
@@ -43,8 +44,8 @@ public class Laser : MonoBehaviour {
 	}
     
     /// <summary>
-    /// Hides the beam at once, but Resume only clears the flag; the beam stays off until the next
-    /// on-beat.
+    /// Hides the beam at once. On Resume a pulsing beam stays off until the next on-beat, and a
+    /// non-pulsing one comes back on.
     /// </summary>
     public void Pause () {
 		if (lineRenderer != null) {
@@ -58,15 +59,19 @@ public class Laser : MonoBehaviour {
 
     public void Resume () {
 		paused = false;
+		if (!pulse) {
+			CastOn();
+		}
 	}
 
     /// <summary>
-    /// Only pulsing lasers subscribe to the beat, and they start hidden; non-pulsing lasers stay on
-    /// from the start.
+    /// Only pulsing lasers subscribe to the beat, until they are destroyed, and they start hidden;
+    /// non-pulsing lasers stay on from the start.
     /// </summary>
     private void Start() {
     	if (pulse) {
-			Global.Instance.musicSync.BeatSyncEvent += BeatSyncCallback;
+			musicSync = Global.Instance.musicSync;
+			musicSync.BeatSyncEvent += BeatSyncCallback;
     	}
     	lineRenderer = GetComponent<LineRenderer>();
 		if (pulse) {
@@ -140,6 +145,12 @@ public class Laser : MonoBehaviour {
                 hit.transform.SendMessage("Hit", gameObject);
             }
         }
+    }
+    
+    private void OnDestroy() {
+		if (musicSync != null) {
+			musicSync.BeatSyncEvent -= BeatSyncCallback;
+		}
     }
     
     private void CastOn () {

@@ -29,9 +29,8 @@ public class MenuBase : MonoBehaviour
 
     protected bool IsBackWasPressed()
     {
-        // GetKey is true for every frame Escape is held, unlike the gamepad check, which fires
-        // only on the press.
-        if (InputManager.ActiveDevice.Action2.WasPressed || Input.GetKey(KeyCode.Escape))
+        // Like the gamepad check, Escape counts only on the frame it is pressed.
+        if (InputManager.ActiveDevice.Action2.WasPressed || Input.GetKeyDown(KeyCode.Escape))
         {
             return true;
         }

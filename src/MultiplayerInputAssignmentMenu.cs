@@ -49,14 +49,20 @@ public class MultiplayerInputAssignmentMenu : MenuBase
     }
 
     /// <summary>
-    /// Only slots 0 and 1 are compared, so a third slot could share a character with either and
-    /// still pass.
+    /// Every pair of the game's slots is compared, so no two players share a character.
     /// </summary>
     bool UniqueBadasses()
     {
-        if (playerBadassSelection[0] == playerBadassSelection[1])
+        int slots = StateManager.Instance.GetPlayerAttributes().Length;
+        for (int i = 0; i < slots; i++)
         {
-            return false;
+            for (int j = i + 1; j < slots; j++)
+            {
+                if (playerBadassSelection[i] == playerBadassSelection[j])
+                {
+                    return false;
+                }
+            }
         }
 
         return true;

@@ -52,10 +52,11 @@ public class MusicLooper : MonoBehaviour
         introAudioSource.outputAudioMixerGroup = mixerGroup;
         introAudioSource.priority = 0;
         
-        // Computed at the moment playback starts, so the loop lines up with the end of the intro
-        // in DSP time.
-        loopStartTime = AudioSettings.dspTime + intro.length;
-        introAudioSource.Play();
+        // The intro is scheduled a moment ahead on the DSP clock, so the loop, scheduled from the
+        // same start, lines up with the end of the intro.
+        double introStartTime = AudioSettings.dspTime + 0.1;
+        loopStartTime = introStartTime + intro.length;
+        introAudioSource.PlayScheduled(introStartTime);
     }
 	
 	private void OnTriggerEnter2D (Collider2D other)

@@ -83,6 +83,7 @@ public class Player : MonoBehaviour
     [HideInInspector]
     private float normalizedHorizontalSpeed = 0;
     private float normalizedVerticalSpeed = 0;
+    private static int pauseToggleFrame = -1;
     #endregion Static
 
     #endregion Private 
@@ -209,9 +210,11 @@ public class Player : MonoBehaviour
         if (allowControl)
         {
             // While paused, a pause press only unpauses when the pause was not raised by the
-            // system, so the player cannot clear a system pause.
-            if (inputActionSet.pause.WasPressed || Input.GetKeyDown(KeyCode.Escape))
+            // system, so the player cannot clear a system pause. A press toggles the pause once a
+            // frame, however many players see it.
+            if ((inputActionSet.pause.WasPressed || Input.GetKeyDown(KeyCode.Escape)) && pauseToggleFrame != Time.frameCount)
             {
+                pauseToggleFrame = Time.frameCount;
                 if (!Global.Instance.Paused)
                 {
                     Global.Instance.Pause();
@@ -748,7 +751,8 @@ public class Player : MonoBehaviour
     #region Invincibility
     private void DoInvincibility(float deltaTime)
     {
-        if (state == PlayerState.Invincible || Global.Instance.Transitioning)
+        // A playing player who blinked through a transition comes in once more, to be reset.
+        if (state == PlayerState.Invincible || Global.Instance.Transitioning || (state == PlayerState.Playing && invincibleCount > 0))
         {
             // Invincibility never ticks in the ActIntro level, so the blink and its timer stay
             // frozen there.
@@ -770,8 +774,8 @@ public class Player : MonoBehaviour
                 }
 
                 // During transitions the blink keeps going but the player stays invincible until
-                // it ends.
-                if (!Global.Instance.Transitioning && invincibleCount >= invincibleTime)
+                // it ends; a playing player's blink stops as soon as it ends.
+                if (!Global.Instance.Transitioning && (invincibleCount >= invincibleTime || state == PlayerState.Playing))
                 {
                     state = PlayerState.Playing;
                     invincibleCount = 0;

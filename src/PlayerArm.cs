@@ -168,8 +168,10 @@ public class PlayerArm : MonoBehaviour {
 
         proj.transform.localScale = new Vector3(weapon.projectileScale, weapon.projectileScale, weapon.projectileScale);
         // Damage is set after Reset, because Reset restores the prefab's initial damage. A pooled
-        // object without a Projectile component throws here.
-        proj.GetComponent<Projectile>().damage = dmg;
+        // object without a Projectile component, such as an egg, has no damage to set.
+        if (proj.GetComponent<Projectile>() != null) {
+            proj.GetComponent<Projectile>().damage = dmg;
+        }
     }
 
     /// <summary>

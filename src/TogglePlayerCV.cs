@@ -21,10 +21,10 @@ public class TogglePlayerCV : MonoBehaviour {
 				// Leaving is detected by polling every 0.2 seconds rather than by OnTriggerExit2D,
 				// so the velocity can last up to 0.2 seconds past the edge.
 				if (!triggered[i].gameObject || !triggered[i].gameObject.activeInHierarchy || !triggered[i].gameObject.GetComponent<Player>().controller.isGrounded) {
-					if (Debug.isDebugBuild)
+					// A destroyed player has no name to log and no velocity to clear.
+					if (Debug.isDebugBuild && triggered[i].gameObject)
 						Debug.Log(triggered[i].gameObject.name + " exited  (via ExitCheck)");
 
-					// The Debug.Log above reads the name before this null check.
 					if (triggered[i].gameObject)
 						triggered[i].GetComponent<Player>().constantVelocity = new Vector2(0f, 0f);
 					

@@ -51,6 +51,7 @@ public class BossTests : GameTest
 		Assert.Equal(0f, Hud.bossHealth);
 		Do("wait 6.5");
 		Assert.Equal("Stats", Scene);
+		Assert.Single(Log.ToString().Split('\n'), l => l.StartsWith("FadeToLevel: Stats"));
 		Assert.Equal(level, State.LastLevelName);
 		Assert.Equal(next, State.NextLevelName);
 		Assert.Contains(next, SaveGame.data.unlockedLevels);
@@ -64,6 +65,7 @@ public class BossTests : GameTest
 		Enter();
 		var boss = Object.FindObjectOfType<Enemy_TurretMiniBoss>();
 		var lever = Object.FindObjectOfType<Enemy_TurretMiniBossSwitch>();
+		Assert.Equal(0f, boss.transform.eulerAngles.z);	// it does not turn to the player
 		Shoot(boss, 10f);
 		Assert.Equal(30f, boss.Health);
 		Shoot(lever, 1f);
@@ -169,9 +171,16 @@ public class BossTests : GameTest
 		Start("AlienShipBoss");
 		Enter();
 		var ship = Object.FindObjectOfType<Enemy_ShipBoss>();
+		Assert.Equal(20f, ship.laserRotation.degreesPerSecond);	// the lasers' first reversal is 10 s away
 		Shoot(ship.turrets[0], 100f);
 		Do("wait 0.1");
 		Assert.Equal(2f / 3f, Hud.bossHealth, 3);
 		Assert.Equal(5f / 6f, ship.turrets[1].GetComponentInChildren<Cannon>().frequencyMultiplier, 3);
+
+		Start("City");
+		State.SetDifficulty(StateManager.Difficulty.Hard);
+		Do("load City", "wait 0.1");
+		Enter();
+		Assert.Equal(12.5f, Mathf.Abs(Object.FindObjectOfType<Enemy_ChopperBoss>().GetComponent<ConstantVelocity>().velocity.x), 3);	// a quarter faster
 	}
 }

@@ -14,12 +14,12 @@ public class EnemyTests : GameTest
 	static void Go(float x, float wait = 1.5f) { Player.transform.position = new Vector3(x, 0f, 0f); Do("wait " + wait); }
 
 	// A player's pooled shot flying right, sent to the target as Projectile sends it on touch.
-	static GameObject Shoot(Component at, float damage = 1f, bool piercing = false)
+	static GameObject Shoot(Component at, float damage = 1f, bool piercing = false, bool sourceless = false)
 	{
 		GameObject s = ObjectPool.instance.GetObjectForType("Shot", false, new Vector3(0f, 100f, 0f));
 		Projectile p = s.GetComponent<Projectile>();
 		p.damage = damage;
-		p.sourceGameObject = Player.gameObject;
+		p.sourceGameObject = sourceless ? null : Player.gameObject;
 		p.isExtraDamage = piercing;
 		s.GetComponent<Rigidbody2D>().velocity = new Vector2(25f, 0f);
 		at.SendMessage("Hit", s);
@@ -193,6 +193,9 @@ public class EnemyTests : GameTest
 	{
 		Begin("Default");
 		Enemy_CritterBossHead head = Find<Enemy_CritterBossHead>();
+		Shoot(head, 2f);
+		Do("wait 0.5");
+		Assert.Equal(Color.white, head.GetComponent<SpriteRenderer>().material.color);	// the hit's flash has faded out
 		int score = Player.Attributes.score;
 		for (int i = 0; i < 100 && head; i++) { Shoot(head, 2f); Do("wait 0.02"); }
 		Assert.False(head);
@@ -217,10 +220,19 @@ public class EnemyTests : GameTest
 		Assert.Equal(4f, t.Health);
 		Shoot(t, 1f, true);
 		Assert.Equal(3f, t.Health);
+		t.invincibleOnHit = true;	// as a scene may set it: no damage until the hit's flash ends
+		Shoot(t, 1f, true);
+		Shoot(t, 1f, true);
+		Assert.Equal(2f, t.Health);
+		Do("wait 0.4");
+		Shoot(t, 1f, true);
+		Assert.Equal(1f, t.Health);
 		Player.Attributes.lives = -1;
 		Shoot(Find<Enemy_Bat>());
 		Assert.Contains("Dead player hit enemy", Log.ToString());
 		Assert.Equal(2f, Find<Enemy_Bat>().Health);
+		Shoot(Find<Enemy_Bat>(), 1f, false, true);	// a shot that nobody fired still hurts
+		Assert.Equal(1f, Find<Enemy_Bat>().Health);
 	}
 
 	[Fact]

@@ -238,6 +238,19 @@ public class HazardTests : GameTest
 		Assert.True(Object.FindObjectOfType<HUDRenderer>().displayBossHealth);
 		Assert.NotNull(GameObject.Find("ArenaWall"));
 		Assert.All(Object.FindObjectsOfType<ConstantVelocity>(), c => Assert.Equal(Vector3.zero, c.velocity));
+
+		// A gamepad lost during the warning turns its pause into the player's, which Escape lifts; one lost
+		// after the level has gone pauses nothing.
+		Start("Space");
+		State.GetPlayerAttributes(1).input.inputType = InputType.Joystick;
+		Do("pad 1 attach", "wait 1");
+		Put(95f);
+		Do("wait 0.5", "pad 1 detach", "wait 2");
+		Assert.Equal(0f, Time.timeScale);
+		Do("tap Escape");
+		Assert.Equal(1f, Time.timeScale);
+		Do("pad 1 attach", "load Stats", "wait 0.5", "pad 1 detach");
+		Assert.Equal(1f, Time.timeScale);
 	}
 
 	[Fact]

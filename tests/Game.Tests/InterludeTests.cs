@@ -163,6 +163,7 @@ public class InterludeTests : GameTest
 		Object.FindObjectOfType<Player>().Kill();
 		Do("wait 6.5");
 		Assert.Equal(scene, Scene);
+		Assert.InRange(Log.ToString().Split('\n').Count(l => l.StartsWith("FadeToLevel:")), 0, 1);	// one fade, however long it takes
 		Assert.Equal(next, State.NextLevelName);
 		Assert.Equal(lives, State.GetPlayerAttributes(1).lives);
 	}

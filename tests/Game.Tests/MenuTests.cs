@@ -29,6 +29,8 @@ public class MenuTests : GameTest
 		Assert.Equal(InputType.KeyboardMouse, State.MenuInputType);
 		Do("tap Escape", "wait 0.5");
 		Assert.Equal("MainMenu", Scene);
+		Do("click NewGame2", "wait 0.5", "click Normal", "wait 0.5", "key Escape down", "wait 1", "key Escape up");
+		Assert.Equal("MainMenu-Difficulty", Scene);	// a held Escape goes back one screen
 	}
 
 	[Fact]
@@ -130,6 +132,14 @@ public class MenuTests : GameTest
 		Do("pad 2 DPadRight down", "pad 2 DPadRight up", "pad 1 Command down", "pad 1 Command up", "wait 0.5");
 		Assert.Equal("MainMenu-LevelSelect", Scene);
 		Assert.Equal("Gamepad 2", State.GetPlayerAttributes(2).input.inputDevice.Name);
+
+		State.SetGameMode(StateManager.GameModeEnum.Deathmatch);	// three slots: the third may not share either's character
+		Do("load MainMenu-Multiplayer-InputAssignment", "wait 0.5", "pad 3 attach");
+		for (int i = 1; i <= 3; i++) Do("pad " + i + " Action1 down", "pad " + i + " Action1 up");
+		Do("pad 3 DPadLeft down", "pad 3 DPadLeft up", "pad 1 Command down", "pad 1 Command up", "wait 0.5");
+		Assert.Equal("MainMenu-Multiplayer-InputAssignment", Scene);
+		Do("pad 3 DPadRight down", "pad 3 DPadRight up", "pad 1 Command down", "pad 1 Command up", "wait 0.5");
+		Assert.Equal("MainMenu-LevelSelect-DeathMatch", Scene);
 	}
 
 	[Fact]

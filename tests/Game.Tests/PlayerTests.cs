@@ -163,6 +163,10 @@ public class PlayerTests : GameTest
 	public void HitsTakeHealthAndTheLastLifeDropsHalfTheCoins()
 	{
 		Level();
+		Coin dropped = ObjectPool.instance.GetObjectForType("CoinGold", false, P().transform.position).GetComponent<Coin>();
+		dropped.poolOnDestroy = true;	// as a dying player's coins are
+		Do("wait 0.1");
+		Assert.Same(dropped.gameObject, ObjectPool.instance.GetObjectForType("CoinGold", true));	// collected, it went back to the pool
 		EnemyShot(1.5f);
 		Assert.Equal(2.5f, A().health);
 		Assert.False(P().Dying);
@@ -258,6 +262,20 @@ public class PlayerTests : GameTest
 		Assert.Equal(1f, Time.timeScale);
 		Assert.Null(Camera.main.GetComponent<Blur>());
 		Engine.Focus(false);
+		Assert.True(Global.Instance.Paused);
+
+		// Two gamepad players both see the key, and it still pauses once.
+		Start("Splash");
+		State.SetSinglePlayer(false);
+		State.ResetPlayerAttributes();
+		for (int i = 1; i <= 2; i++)
+		{
+			PlayerAttributes a = State.InitializePlayerAttributes(i);
+			a.badass = Badass.Army;
+			a.input.inputType = InputType.Joystick;
+			State.SetPlayerAttributes(i, a);
+		}
+		Do("load Cave-DeathMatch", "wait 0.5", "tap Escape");
 		Assert.True(Global.Instance.Paused);
 	}
 
