@@ -204,7 +204,7 @@ public static class Scenes
 		m.pressStartText = Label("PressStartText", p, "PRESS START").gameObject;
 		m.pressStartText.AddComponent<Animator>();
 		m.pressStartText.SetActive(false);
-		Btn("Start", p, m.OnClick_Start);
+		Btn("Start", m.pressStartText.transform, m.OnClick_Start);	// shown with the prompt, once every slot is ready
 		Btn("Back", p, m.OnClick_Back);
 	}
 

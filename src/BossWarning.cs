@@ -35,7 +35,11 @@ public class BossWarning : MonoBehaviour
             Global.Instance.Unpause();
         }
         Global.Instance.Pause();
-        Destroy(warningAnimator.gameObject);
+        // A second lost pad finds the warning already gone.
+        if (warningAnimator)
+        {
+            Destroy(warningAnimator.gameObject);
+        }
     }
 
     private void OnDestroy()

@@ -14,7 +14,8 @@ public class Coin : MonoBehaviour
 
     public bool poolOnDestroy;
 
-	void Start()
+	// Started on every enable, so a coin taken again from the pool expires again.
+	void OnEnable()
 	{
 		StartCoroutine(TimedDestroy());
 	}
@@ -86,13 +87,15 @@ public class Coin : MonoBehaviour
     }
 
     /// <summary>
-    /// Pooled coins clear triggered so they can be collected again after reuse.
+    /// Pooled coins clear triggered and their blink so they can be collected again, and seen,
+    /// after reuse.
     /// </summary>
     public void Destroy()
     {
         if (poolOnDestroy)
         {
             triggered = false;
+            GetComponent<SpriteRenderer>().color = Color.white;
             ObjectPool.instance.PoolObject(this.gameObject);
         }
         else

@@ -975,9 +975,9 @@ public class Player : MonoBehaviour
 
     public void Hit(GameObject other)
     {
-        // Damage is ignored while transitioning, dying or invincible, and from enemies that hit
-        // the player off screen.
-        if (Global.Instance.Transitioning || state == PlayerState.Dying || state == PlayerState.Invincible)
+        // Damage is ignored while transitioning, dying or waiting to respawn, or invincible, and
+        // from enemies that hit the player off screen.
+        if (Global.Instance.Transitioning || Dying || state == PlayerState.Invincible)
             return;
 
         if ((other.tag == "EnemyProjectile" || other.tag == "Enemy") &&

@@ -166,7 +166,10 @@ public class PlayerTests : GameTest
 		Coin dropped = ObjectPool.instance.GetObjectForType("CoinGold", false, P().transform.position).GetComponent<Coin>();
 		dropped.poolOnDestroy = true;	// as a dying player's coins are
 		Do("wait 0.1");
-		Assert.Same(dropped.gameObject, ObjectPool.instance.GetObjectForType("CoinGold", true));	// collected, it went back to the pool
+		GameObject again = ObjectPool.instance.GetObjectForType("CoinGold", true, new Vector3(-10f, 0f, 0f));
+		Assert.Same(dropped.gameObject, again);	// collected, it went back to the pool
+		Do("wait 10.5");
+		Assert.True(again == null);	// and taken again, out of reach, it blinked out again
 		EnemyShot(1.5f);
 		Assert.Equal(2.5f, A().health);
 		Assert.False(P().Dying);
@@ -198,6 +201,15 @@ public class PlayerTests : GameTest
 		Assert.Equal(4f, A().health);
 		Do("wait 3.1");
 		Assert.Equal(Player.PlayerState.Playing, P().state);
+
+		TwoPlayers("Space");	// with two, the dead one waits for his respawn press, hovering in sight on his jetpack
+		Do("wait 3");
+		P(2).Kill();
+		Do("wait 2.5");
+		Assert.Equal(Player.PlayerState.ReadyToRespawn, P(2).state);
+		ObjectPool.instance.GetObjectForType("EnemyShot", false, P(2).transform.position);
+		Do("wait 0.05");
+		Assert.Equal(4f, A(2).health);
 	}
 
 	[Fact]
@@ -264,7 +276,14 @@ public class PlayerTests : GameTest
 		Engine.Focus(false);
 		Assert.True(Global.Instance.Paused);
 
-		// Two gamepad players both see the key, and it still pauses once.
+		TwoPlayers("Cave-DeathMatch");	// both see the key, and it still pauses once
+		Do("tap Escape");
+		Assert.True(Global.Instance.Paused);
+	}
+
+	// A two-player game on gamepads, as the join screen leaves it, in level.
+	static void TwoPlayers(string level)
+	{
 		Start("Splash");
 		State.SetSinglePlayer(false);
 		State.ResetPlayerAttributes();
@@ -275,8 +294,7 @@ public class PlayerTests : GameTest
 			a.input.inputType = InputType.Joystick;
 			State.SetPlayerAttributes(i, a);
 		}
-		Do("load Cave-DeathMatch", "wait 0.5", "tap Escape");
-		Assert.True(Global.Instance.Paused);
+		Do("load " + level, "wait 0.5");
 	}
 
 	[Fact]
