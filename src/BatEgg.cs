@@ -77,7 +77,7 @@ public class BatEgg : MonoBehaviour {
             // Impacts at speed 2 or less make no sound, which keeps a resting egg from playing
             // clips every frame.
             if(other.relativeVelocity.magnitude > 2)
-                AudioHelper.PlayClipAt(bounceClip, transform.position, 0.05f, other.relativeVelocity.magnitude / initialMag);
+                AudioHelper.PlayClipAt(bounceClip, transform.position, AudioManager.PITCH_RANDOM, other.relativeVelocity.magnitude / initialMag);
         }
     }
 

@@ -30,7 +30,7 @@ public class Coin : MonoBehaviour
 
         if (other.relativeVelocity.magnitude > 2)
         {
-            AudioHelper.PlayClipAt(dropClip, transform.position, 0.05f, other.relativeVelocity.magnitude / initialMag);
+            AudioHelper.PlayClipAt(dropClip, transform.position, AudioManager.PITCH_RANDOM, other.relativeVelocity.magnitude / initialMag);
         }
     }
 
@@ -81,7 +81,7 @@ public class Coin : MonoBehaviour
 			textMesh.text = value.ToString();
 			// Halves the prefab's font size for this popup only.
 			textMesh.fontSize /= 2;
-            AudioHelper.PlayClipAt(clip, transform.position, 0.05f);
+            AudioHelper.PlayClipAt(clip, transform.position, AudioManager.PITCH_RANDOM);
 			Destroy();
 		}
     }

@@ -50,7 +50,7 @@ public class Crate : MonoBehaviour
 
         if (other.relativeVelocity.magnitude > 2)
         {
-            AudioHelper.PlayClipAt(thudClip, transform.position, 0.05f, other.relativeVelocity.magnitude / initialMag);
+            AudioHelper.PlayClipAt(thudClip, transform.position, AudioManager.PITCH_RANDOM, other.relativeVelocity.magnitude / initialMag);
         }
     }
 
@@ -111,7 +111,7 @@ public class Crate : MonoBehaviour
                     }
                 }
 
-                AudioHelper.PlayClipAt(smashClip, transform.position, 0.05f);
+                AudioHelper.PlayClipAt(smashClip, transform.position, AudioManager.PITCH_RANDOM);
                 
                 if (deathPrefab)
                     Instantiate(deathPrefab, transform.position, Quaternion.identity);
