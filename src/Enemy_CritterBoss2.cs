@@ -109,13 +109,11 @@ public class Enemy_CritterBoss2 : Enemy_Base
 			{
                 if (StateManager.Instance.GameMode == StateManager.GameModeEnum.Adventure) 
 				{
-                    string v = "Adventurer";
-                    AchievementManager.SetAchievement(v);
+                    AchievementManager.SetAchievement("Adventurer");
                 }
                 else if (StateManager.Instance.GameMode == StateManager.GameModeEnum.Competition) 
 				{
-                    string v = "Competition_" + StateManager.Instance.DifficultyLevel.ToString();
-                    AchievementManager.SetAchievement(v);
+                    AchievementManager.SetAchievement("Competition_" + StateManager.Instance.DifficultyLevel.ToString());
                 }
                 if (!StateManager.Instance.IsSinglePlayer) 
 				{
