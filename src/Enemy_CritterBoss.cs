@@ -187,8 +187,8 @@ public class Enemy_CritterBoss : Enemy_Base {
 	
 	void BuildPath() {
 		List<Vector3> posList = new List<Vector3>();
-		foreach (GameObject vector in path) {
-			posList.Add(vector.transform.position);
+		foreach (GameObject waypoint in path) {
+			posList.Add(waypoint.transform.position);
 		}
 		vPath = posList.ToArray();	
 	}
@@ -264,7 +264,7 @@ public class Enemy_CritterBoss : Enemy_Base {
 			return;
 
 		GameObject critter = (GameObject)GameObject.Instantiate(critterSpawn[Random.Range(0, critterSpawn.Length)], barrel.position, Quaternion.identity);
-		Enemy_Critter enemy = critter.GetComponent<Enemy_Critter>() as Enemy_Critter;
+		Enemy_Critter enemy = critter.GetComponent<Enemy_Critter>();
 		spawnedCritters.Add(critter);
         enemy.pointsValue = ReducePoints(enemy.pointsValue);
 		spawnCount++;
