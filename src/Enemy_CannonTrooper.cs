@@ -97,7 +97,7 @@ public class Enemy_CannonTrooper : Enemy_Base
         velocity = controller.velocity;
         velocity.x = Mathf.Lerp(velocity.x, 0, delta * DAMPING);
         velocity.y += Global.Instance.Gravity * delta;
-        // Vertical speed stays between gravity.gravity and 0, so the trooper never moves upward,
+        // Vertical speed stays between Global.Instance.gravity and 0, so the trooper never moves upward,
         // and knockback is added after this clamp.
         velocity.y = Mathf.Clamp(velocity.y, Global.Instance.gravity, 0);
 
