@@ -48,7 +48,7 @@ public class Enemy_Dino : Enemy_Base
 
     void Update()
     {
-        float yVel = 0f;
+        float turnVelocity = 0f;
         // Default angle 180 gives a rotation of 0; the head only aims when the player is to its
         // left.
         float targetAngle = 180.0f;
@@ -63,11 +63,11 @@ public class Enemy_Dino : Enemy_Base
             }
         }
 
-        // yVel is reset to zero every frame, so the smoothing never builds up speed from one frame
-        // to the next.
-        float yAng = Mathf.SmoothDampAngle(transform.rotation.eulerAngles.z, targetAngle - 180.0f, ref yVel, 0.25f);
+        // turnVelocity is reset to zero every frame, so the smoothing never builds up speed from one
+        // frame to the next.
+        float angle = Mathf.SmoothDampAngle(transform.rotation.eulerAngles.z, targetAngle - 180.0f, ref turnVelocity, 0.25f);
 
-        transform.rotation = Quaternion.AngleAxis(yAng, Vector3.forward);
+        transform.rotation = Quaternion.AngleAxis(angle, Vector3.forward);
 
         Vector2 pos = transform.position;
         // Bobs up and down around its starting height with amplitude yCoeff; the height is set
@@ -81,9 +81,9 @@ public class Enemy_Dino : Enemy_Base
 
     protected override void DeathEvent()
     {
-        foreach (var spike in dinoBalls)
+        foreach (var ball in dinoBalls)
         {
-            spike.GetComponent<Rigidbody2D>().isKinematic = false;
+            ball.GetComponent<Rigidbody2D>().isKinematic = false;
         }
     }
 

@@ -86,7 +86,7 @@ public class Enemy_DinoBoss : Enemy_Base {
 		// Face player
 		if (triggered) {
 			// Reset every frame, so SmoothDampAngle keeps no velocity between frames.
-			float _rotationZ = 0.0f;
+			float turnVelocity = 0.0f;
 			// Faces straight ahead (180) unless the closest player is to its left.
 			float targetAngle = 180;
             Player closestPlayer = Global.Instance.GetClosestPlayer(transform.position);
@@ -96,7 +96,7 @@ public class Enemy_DinoBoss : Enemy_Base {
                     targetAngle = Mathf.Atan2(properDir.y, properDir.x) * Mathf.Rad2Deg;
                 }
             }
-			float angle = Mathf.SmoothDampAngle(transform.rotation.eulerAngles.z, targetAngle - 180, ref _rotationZ, 0.25f);
+			float angle = Mathf.SmoothDampAngle(transform.rotation.eulerAngles.z, targetAngle - 180, ref turnVelocity, 0.25f);
 			transform.rotation = Quaternion.AngleAxis(angle, Vector3.forward);
 
 			// Lower health gives a lower speedMultiplier, which shortens DoAngry's rest and speeds

@@ -9,7 +9,7 @@ public class Enemy_Turret : Enemy_Base {
 	protected bool triggered = false;
 	public float targetingSpeed = 1f;
 	public float startingHealth = 20f;
-	float SmoothDampTime = 0f;
+	float turnVelocity = 0f;
 	
 	/// Just sets up the internal variables
 	public Enemy_Turret() {
@@ -32,11 +32,11 @@ public class Enemy_Turret : Enemy_Base {
 				float targetAngle = Mathf.Atan2( targetDir.y, targetDir.x ) * Mathf.Rad2Deg;
 				// The -90 makes the turret's up axis point at the player; speedMultiplier divides
 				// the smoothing time, so a bigger multiplier turns faster.
-				float angle = Mathf.SmoothDampAngle( transform.rotation.eulerAngles.z, targetAngle - 90.0f, ref SmoothDampTime, targetingSpeed/speedMultiplier );
+				float angle = Mathf.SmoothDampAngle( transform.rotation.eulerAngles.z, targetAngle - 90.0f, ref turnVelocity, targetingSpeed/speedMultiplier );
 				transform.rotation = Quaternion.AngleAxis( angle, Vector3.forward);
 			
 				// When the turret turns fast enough, play the servo sound if it's not already playing.
-				if ( Mathf.Abs(SmoothDampTime) > 10 && !GetComponent<AudioSource>().isPlaying ) {
+				if ( Mathf.Abs(turnVelocity) > 10 && !GetComponent<AudioSource>().isPlaying ) {
 					GetComponent<AudioSource>().Play();
 				}
 			}
