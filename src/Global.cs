@@ -386,7 +386,7 @@ public class Global : MonoBehaviour
 						if (!prefabs.Find(delegate(GameObject p) {
 							return p.name == s;
 						})) {
-							prefabs.Add((GameObject)Resources.Load<GameObject>("PooledPrefabs/" + s));
+							prefabs.Add(Resources.Load<GameObject>("PooledPrefabs/" + s));
 							changes = true;	
 						}
 					}
@@ -597,7 +597,7 @@ public class Global : MonoBehaviour
 	/// <summary>
 	/// Returns null when no living, active player is left.
 	/// </summary>
-	public Player GetClosestPlayer(Vector2 v2) {
+	public Player GetClosestPlayer(Vector2 position) {
 		Player closest = null;
 
 		foreach (Player player in this.GetActivePlayers()) {
@@ -610,7 +610,7 @@ public class Global : MonoBehaviour
 			}
 			if (closest == null) {
 				closest = player;
-			} else if (Vector2.Distance (v2, (Vector2)player.transform.position) < Vector2.Distance (v2, (Vector2)closest.transform.position)) {
+			} else if (Vector2.Distance (position, (Vector2)player.transform.position) < Vector2.Distance (position, (Vector2)closest.transform.position)) {
 				closest = player;
 			}
             
