@@ -39,7 +39,7 @@ public class Enemy_Dog : Enemy_Base
 
         if (knockbackForce.HasValue)
         {
-            // Knockback is applied at full strength, unlike the trooper's half.
+            // Knockback is applied at full strength, unlike the cannon trooper's half.
             velocity = velocity + knockbackForce.Value;
             knockbackForce = null;
         }

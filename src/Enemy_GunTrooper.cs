@@ -318,8 +318,9 @@ public class Enemy_GunTrooper : Enemy_Base {
 						}
 						angle = Mathf.Clamp( angle, -45, 45 );
 						float current = 0;
-						// Eleven steps (current 0 to 1 in 0.1) each wait targetingSpeed/DAMPING,
-						// so the default 0.25 gives about 0.275 s of aiming.
+						// Ten steps (current 0 to 0.9 in 0.1; float rounding takes the sum just past
+						// 1 on the eleventh) each wait targetingSpeed/DAMPING, so the default 0.25
+						// gives about 0.25 s of aiming.
 						while ( current <= 1 ) {
 							arm.rotation = Quaternion.AngleAxis( Mathf.LerpAngle( arm.rotation.eulerAngles.z, angle, current ),
 							                                    Mathf.Sign( transform.localScale.x ) * -Vector3.back );
