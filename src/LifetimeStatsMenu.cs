@@ -41,14 +41,14 @@ public class LifetimeStatsMenu : MenuBase
             }
         }
 
-        int stat1;
-        stats.TryGetValue("ShotsFired", out stat1);
-        if (stat1 > 0)
+        int shotsFired;
+        stats.TryGetValue("ShotsFired", out shotsFired);
+        if (shotsFired > 0)
         {
-            int stat2;
-            stats.TryGetValue("EnemiesHit", out stat2);
+            int enemiesHit;
+            stats.TryGetValue("EnemiesHit", out enemiesHit);
             // Integer percent rounded down; 37 hits from 40 shots shows 92%.
-            var percent = (stat2 * 100 / (stat1));
+            var percent = (enemiesHit * 100 / (shotsFired));
             accuracyText.text = percent.ToString() + "%" + "(" + stats["EnemiesHit"] + "/" + stats["ShotsFired"] + ")";
         }
         else
