@@ -224,7 +224,7 @@ public class MultiplayerInputAssignmentMenu : MenuBase
                     // Portrait sprite path is built from the enum name, so enum names must match
                     // the closeup sprite asset names.
                     playerBadassImage[idx].sprite = (Sprite)Resources.Load("Sprites/Intro/" + playerBadassSelection[idx].ToString()
-                        + "-closeup", typeof(Sprite)) as Sprite;
+                        + "-closeup", typeof(Sprite));
 
                     OnChange(playerAttr);
                 }
