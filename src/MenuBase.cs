@@ -47,7 +47,7 @@ public class MenuBase : MonoBehaviour
             args.Add("position", mainPanel.transform.position + new Vector3(moveBy, 0, 0));
             args.Add("time", 0.25f);
             iTween.MoveFrom(mainPanel, args);
-            iTween.ScaleFrom(mainPanel, new Vector3(0.5f, 0.5f, 0.5f), 0.25f);
+            iTween.ScaleFrom(mainPanel, new Vector3(scaleTo, scaleTo, scaleTo), 0.25f);
         }
         if (mainCanvasGroup && animate)
         {
@@ -112,7 +112,7 @@ public class MenuBase : MonoBehaviour
             // The level name travels through iTween to OnTransitionComplete.
             args.Add("oncompleteparams", levelName);
             iTween.MoveTo(mainPanel, args);
-            iTween.ScaleTo(mainPanel, new Vector3(0.5f, 0.5f, 0.5f), 0.25f);
+            iTween.ScaleTo(mainPanel, new Vector3(scaleTo, scaleTo, scaleTo), 0.25f);
         }
         else
         {
