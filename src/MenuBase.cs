@@ -123,13 +123,13 @@ public class MenuBase : MonoBehaviour
 
         if (mainCanvasGroup)
         {
-            Hashtable args2 = new Hashtable();
-            args2.Add("from", 1f);
-            args2.Add("to", 0f);
-            args2.Add("time", 0.25f);
-            args2.Add("onupdatetarget", this.gameObject);
-            args2.Add("onupdate", "SetMainCanvasAlpha");
-            iTween.ValueTo(mainCanvasGroup.gameObject, args2);
+            Hashtable args = new Hashtable();
+            args.Add("from", 1f);
+            args.Add("to", 0f);
+            args.Add("time", 0.25f);
+            args.Add("onupdatetarget", this.gameObject);
+            args.Add("onupdate", "SetMainCanvasAlpha");
+            iTween.ValueTo(mainCanvasGroup.gameObject, args);
         }
     }
 
