@@ -193,8 +193,8 @@ public class PlayerArm : MonoBehaviour {
             // ScreenToWorldPoint needs a distance from the camera; 10 is the depth used for the
             // mouse plane here and in Update.
             mousePos.z = 10;
-            Vector3 screenPos = Camera.main.ScreenToWorldPoint(mousePos);
-            Vector3 dir = screenPos - transform.position;
+            Vector3 mouseWorldPos = Camera.main.ScreenToWorldPoint(mousePos);
+            Vector3 dir = mouseWorldPos - transform.position;
             projDir = dir.normalized;
         } else {
             projDir = Quaternion.AngleAxis(armAngle + Random.Range(-2f, 2f), Vector3.forward) * Vector3.right;
@@ -272,8 +272,8 @@ public class PlayerArm : MonoBehaviour {
             // convert screen position to world
             Vector3 mousePos = Input.mousePosition;
             mousePos.z = 10;
-            Vector3 screenPos = Camera.main.ScreenToWorldPoint(mousePos);
-            Vector3 dir = screenPos - transform.position;
+            Vector3 mouseWorldPos = Camera.main.ScreenToWorldPoint(mousePos);
+            Vector3 dir = mouseWorldPos - transform.position;
             // Multiplying x by the parent's scale keeps the angle local to a flipped player, so
             // the arm never points backwards.
             float angle = Mathf.Atan2(dir.y, dir.x * transform.parent.localScale.x) * Mathf.Rad2Deg;
