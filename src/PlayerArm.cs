@@ -198,11 +198,9 @@ public class PlayerArm : MonoBehaviour {
             projDir = dir.normalized;
         } else {
             projDir = Quaternion.AngleAxis(armAngle + Random.Range(-2f, 2f), Vector3.forward) * Vector3.right;
-            float x = projDir.x;
-            Vector3 s = transform.parent.localScale;
             // The stick angle is worked out on the unflipped arm, so x is mirrored by the parent's
             // scale to fire in the facing direction.
-            projDir.x = x * s.x;
+            projDir.x *= transform.parent.localScale.x;
             projDir.Normalize();
         }
 
