@@ -59,7 +59,7 @@ public class SpaceRock : MonoBehaviour
         // or for all of the particle system options to NOT snuff out like the bug is doing right now!
 	    if (GetComponentInChildren<ParticleSystem>() != null)
 	    {
-	        ((ParticleSystem)(GetComponentInChildren<ParticleSystem>())).emissionRate = 20;
+	        GetComponentInChildren<ParticleSystem>().emissionRate = 20;
 	    }
 	}
 
