@@ -175,15 +175,15 @@ public class StateManager {
     /// </summary>
     public PlayerAttributes ResetActivePlayerAttributes(int playerNum) {
         int index = playerNum - 1;
-        PlayerAttributes PlayerAttributes = playerAttributes[index];
+        PlayerAttributes previousAttributes = playerAttributes[index];
         // Passing index + 1 turns the index back into the 1-based player number
         // InitializePlayerAttributes expects.
         InitializePlayerAttributes(index + 1);
-        playerAttributes[index].coins = PlayerAttributes.coins;
-        playerAttributes[index].input = PlayerAttributes.input;
-        playerAttributes[index].badass = PlayerAttributes.badass;
-		playerAttributes[index].color = PlayerAttributes.color;
-		playerAttributes[index].sessionStats = PlayerAttributes.sessionStats;
+        playerAttributes[index].coins = previousAttributes.coins;
+        playerAttributes[index].input = previousAttributes.input;
+        playerAttributes[index].badass = previousAttributes.badass;
+		playerAttributes[index].color = previousAttributes.color;
+		playerAttributes[index].sessionStats = previousAttributes.sessionStats;
 		return playerAttributes[index];
     }
     
