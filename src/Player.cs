@@ -989,7 +989,7 @@ public class Player : MonoBehaviour
                 // every frame does not stack sounds.
                 if (!painClipInst)
                 {
-                    painClipInst = AudioHelper.PlayClipAt(painClip, transform.position, 0.05f);
+                    painClipInst = AudioHelper.PlayClipAt(painClip, transform.position, AudioManager.PITCH_RANDOM);
                 }
 
                 var proj = other.GetComponent<Projectile>();

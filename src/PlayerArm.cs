@@ -214,13 +214,13 @@ public class PlayerArm : MonoBehaviour {
                 ((ICameraFollow)mainCamera.GetComponent(typeof(ICameraFollow))).Shake(projectileDamage / LaserGun.MAX_CHARGE);                
             }
         } else if (weapon is SpreadGun) {
-            AudioHelper.PlayClipAt(spreadClip, transform.position, 0.05f);
+            AudioHelper.PlayClipAt(spreadClip, transform.position, AudioManager.PITCH_RANDOM);
             ((ICameraFollow)mainCamera.GetComponent(typeof(ICameraFollow))).Shake(1);
         } else if (weapon is MachineGun) {
-            AudioHelper.PlayClipAt(machineGunClip, transform.position, 0.05f);
+            AudioHelper.PlayClipAt(machineGunClip, transform.position, AudioManager.PITCH_RANDOM);
             player.Rumble(0.25f, 0.2f);
         } else {
-            AudioHelper.PlayClipAt(shotClip, transform.position, 0.05f);
+            AudioHelper.PlayClipAt(shotClip, transform.position, AudioManager.PITCH_RANDOM);
             player.Rumble(0.3f, 0.2f);
         }
 

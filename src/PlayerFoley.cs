@@ -14,7 +14,7 @@ public class PlayerFoley : MonoBehaviour {
             return;
         }
         AudioClip footStep = footStepClips[Random.Range(0, footStepClips.Length)];
-        AudioHelper.PlayClipAt(footStep, transform.position, 0.05f);
+        AudioHelper.PlayClipAt(footStep, transform.position, AudioManager.PITCH_RANDOM);
     }
 
     public void Thud() {

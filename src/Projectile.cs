@@ -112,7 +112,7 @@ public class Projectile : MonoBehaviour {
         isExtraDamage = false;
 
         if (!gameObject.CompareTag("PlayerProjectile") && playAudio) {
-            AudioHelper.PlayClipAt(GetComponent<AudioSource>().clip, transform.position, 0.05f);
+            AudioHelper.PlayClipAt(GetComponent<AudioSource>().clip, transform.position, AudioManager.PITCH_RANDOM);
         }
 
         // A lifetime of -1 or less means the projectile lives until it hits, leaves the screen or

@@ -74,7 +74,7 @@ public class Shield : MonoBehaviour {
 		// The sound only plays again once the previous clip has finished, so rapid hits don't
 		// stack audio.
 		if (hitClip != null && Time.timeSinceLevelLoad > lastHit + hitClip.length) {
-			AudioHelper.PlayClipAt(hitClip, this.transform.position, 0.05f);
+			AudioHelper.PlayClipAt(hitClip, this.transform.position, AudioManager.PITCH_RANDOM);
 			lastHit = Time.timeSinceLevelLoad;
 		}
 
