@@ -159,6 +159,8 @@ public class PlayerArm : MonoBehaviour {
                 // 2.0 damage leaves 0.2 per later hit.
                 p.extraDamage = dmg * 0.1f;
             }
+            // Damage is set after Reset, because Reset restores the prefab's initial damage.
+            p.damage = dmg;
         } else if (proj.GetComponent<BatEgg>() != null) {
             BatEgg egg = proj.GetComponent<BatEgg>();
             egg.Reset();
@@ -167,11 +169,6 @@ public class PlayerArm : MonoBehaviour {
         body.AddForce(projDir * (Global.Instance.DefaultProjectileSpeed * 1.75f * weapon.speedMultiplier));
 
         proj.transform.localScale = new Vector3(weapon.projectileScale, weapon.projectileScale, weapon.projectileScale);
-        // Damage is set after Reset, because Reset restores the prefab's initial damage. A pooled
-        // object without a Projectile component, such as an egg, has no damage to set.
-        if (proj.GetComponent<Projectile>() != null) {
-            proj.GetComponent<Projectile>().damage = dmg;
-        }
     }
 
     /// <summary>

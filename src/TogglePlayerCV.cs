@@ -22,11 +22,12 @@ public class TogglePlayerCV : MonoBehaviour {
 				// so the velocity can last up to 0.2 seconds past the edge.
 				if (!triggered[i].gameObject || !triggered[i].gameObject.activeInHierarchy || !triggered[i].gameObject.GetComponent<Player>().controller.isGrounded) {
 					// A destroyed player has no name to log and no velocity to clear.
-					if (Debug.isDebugBuild && triggered[i].gameObject)
-						Debug.Log(triggered[i].gameObject.name + " exited  (via ExitCheck)");
+					if (triggered[i].gameObject) {
+						if (Debug.isDebugBuild)
+							Debug.Log(triggered[i].gameObject.name + " exited  (via ExitCheck)");
 
-					if (triggered[i].gameObject)
 						triggered[i].GetComponent<Player>().constantVelocity = new Vector2(0f, 0f);
+					}
 					
 					triggered.RemoveAt(i);
 				} 
